@@ -1,0 +1,62 @@
+using System;
+
+namespace DRARITEC.Generic
+{
+	/// <summary>
+	/// TypeSwitch эмулирует выбор типа, аналогично выбору строки с помощью switch.
+	/// Варианты строятся методами Case и Default и передаются в Do.
+	/// </summary>
+	internal static class TypeSwitch
+	{
+		public class CaseInfo
+		{
+			public bool IsDefault { get; set; }
+			public Type Target { get; set; }
+			public Action<object> Action { get; set; }
+		}
+
+		public static void Do(Type source, params CaseInfo[] cases)
+		{
+			// The first matching case wins, so list derived types before base types and put
+			// Default last. With no match nothing runs.
+			foreach (var entry in cases)
+			{
+				// IsAssignableFrom lets a case for a base class or interface also match derived
+				// types.
+				if (entry.IsDefault || entry.Target.IsAssignableFrom(source))
+				{
+					// The action receives the Type passed to Do, not an instance.
+					entry.Action(source);
+					break;
+				}
+			}
+		}
+
+		public static CaseInfo Case<T>(Action action)
+		{
+			return new CaseInfo()
+			{
+				Action = x => action(),
+				Target = typeof(T)
+			};
+		}
+
+		public static CaseInfo Case<T>(Action<T> action)
+		{
+			return new CaseInfo()
+			{
+				Action = (x) => action((T)x),
+				Target = typeof(T)
+			};
+		}
+
+		public static CaseInfo Default(Action action)
+		{
+			return new CaseInfo()
+			{
+				Action = x => action(),
+				IsDefault = true
+			};
+		}
+	}
+}

@@ -1,0 +1,8 @@
+namespace DRARITEC.Purchasing
+{
+    public class EditorPurchaseInfo
+    {
+        public string Id;
+        public ProductType ProductType;
+    }
+}

@@ -1,0 +1,8 @@
+namespace DRARITEC.Purchasing
+{
+    public interface IInitializationListener
+    {
+        void InitSucceeded();
+        void InitFailed();
+    }
+}

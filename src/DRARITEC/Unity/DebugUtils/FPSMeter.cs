@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace DRARITEC.Unity.DebugUtils
+{
+    /// <summary>
+    /// Serialized defaults apply to new components, and values set in the Inspector override them.
+    /// </summary>
+    public class FPSMeter : MonoBehaviour
+    {
+        [SerializeField]
+        private float _scale = 30f;
+        [SerializeField]
+        private float _minFps = 10f;
+        [SerializeField]
+        private Color _minFpsColor = Color.red;
+        [SerializeField]
+        private float _maxFps = 60f;
+        [SerializeField]
+        private Color _maxFpsColor = Color.green;
+    }
+}

@@ -1,0 +1,10 @@
+namespace DRARITEC.Unity.ObjectPool
+{
+    /// <summary>
+    /// Preloads pool objects in one synchronous call.
+    /// </summary>
+    public interface IPoolPreloader
+    {
+        void Preload();
+    }
+}
