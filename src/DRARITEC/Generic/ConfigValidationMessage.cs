@@ -24,7 +24,7 @@ namespace DRARITEC.Generic
                     .Append("]");
 			}
 			else if (row >= 0) {
-					testMsg.Colorify("row ").Colorify(Row(row));
+					testMsg.Colorify(" row ").Colorify(Row(row));
 			}
 
 			if (table.CheckCell(row, column)) {

@@ -1,4 +1,5 @@
 using System;
+using DRARITEC.Generic.Extensions;
 using System.Xml.Schema;
 
 namespace DRARITEC.Generic {

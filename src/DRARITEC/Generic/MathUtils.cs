@@ -97,7 +97,7 @@ namespace DRARITEC.Generic
 		/// <param name="x2">Upper bound of original range</param>
 		/// <param name="y1">Lower bound of target range</param>
 		/// <param name="y2">Upper bound of target range</param>
-		public static float Rerange (float v, float x1, float x2, float y1, float y2) {
+		public static float Rerange (this float v, float x1, float x2, float y1, float y2) {
 			// Not clamped, and x1 == x2 divides by zero. Example: v=5 from 0..10 to 100..200 gives
 			// 150.
 			return (y2 - y1) * (v - x1) / (x2 - x1) + y1;
@@ -141,7 +141,7 @@ namespace DRARITEC.Generic
 		/// Returns fractional of the specified float value
 		/// </summary>
 		/// <param name="v">Value to take fractional part</param>
-		public static float Fpart (float v) {
+		public static float Fpart (this float v) {
 			// The cast truncates toward zero, so negative inputs give a negative part. Example:
 			// -1.25 gives -0.25.
 			return v - (int)v;

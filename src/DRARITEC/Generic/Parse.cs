@@ -14,7 +14,7 @@ namespace DRARITEC.Generic
 		/// </summary>
 		/// <param name="s">The string to parse.</param>
 		/// <returns>The result of parsing s as a Single number.</returns>
-		public static float ToFloat(string s)
+		public static float ToFloat(this string s)
 		{
 			// Either separator is accepted. Input is rewritten to the current culture's decimal
 			// separator before parsing, so "1.5" and "1,5" both give 1.5.

@@ -1,4 +1,5 @@
 using System;
+using DRARITEC.Generic.Extensions;
 using UnityEngine;
 
 namespace DRARITEC.Generic

@@ -15,7 +15,7 @@ namespace DRARITEC.Generic
 			public Action<object> Action { get; set; }
 		}
 
-		public static void Do(Type source, params CaseInfo[] cases)
+		public static void Do(object source, params CaseInfo[] cases)
 		{
 			// The first matching case wins, so list derived types before base types and put
 			// Default last. With no match nothing runs.
@@ -23,9 +23,9 @@ namespace DRARITEC.Generic
 			{
 				// IsAssignableFrom lets a case for a base class or interface also match derived
 				// types.
-				if (entry.IsDefault || entry.Target.IsAssignableFrom(source))
+				if (entry.IsDefault || entry.Target.IsAssignableFrom(source as Type ?? source.GetType()))
 				{
-					// The action receives the Type passed to Do, not an instance.
+					// The action receives the value passed to Do: a Type, or an instance whose type is matched.
 					entry.Action(source);
 					break;
 				}

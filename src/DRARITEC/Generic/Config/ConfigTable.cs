@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using DRARITEC.Common.Misc;
 using DRARITEC.Generic.Extensions;
 using DRARITEC.Generic.Monads;
 using UnityEngine;
