@@ -171,7 +171,7 @@ namespace DRARITEC.Generic {
 
 		public void ReadXml(System.Xml.XmlReader reader)
 		{
-			var range = Parse(reader.ReadString());
+			var range = Parse(reader.ReadElementContentAsString());
 			_lower = range.Lower;
 			_upper = range.Upper;
 		}
