@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace DRARITEC.EntitySystem.Components
+{
+    public class WaypointAnchorComponent : BaseEntityComponent
+    {
+        public Vector3 Position;
+    }
+}

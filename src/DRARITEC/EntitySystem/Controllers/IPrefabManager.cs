@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace DRARITEC.EntitySystem.Controllers
+{
+    public interface IPrefabManager
+    {
+        GameObject GetEntityPrefab(EntityIDs entityId);
+    }
+}

@@ -1,0 +1,9 @@
+namespace DRARITEC.EntitySystem
+{
+    public enum EntityInteractionType
+    {
+        Tap,
+        Taps,
+        DragNonform
+    }
+}

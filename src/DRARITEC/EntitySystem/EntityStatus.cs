@@ -1,0 +1,7 @@
+namespace DRARITEC.EntitySystem
+{
+    public enum EntityStatus
+    {
+        None
+    }
+}
