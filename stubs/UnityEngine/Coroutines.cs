@@ -131,6 +131,7 @@ namespace UnityEngine
     public partial class AsyncOperation : YieldInstruction
     {
         private readonly Action _work;
+        private readonly int _frame = Time.frameCount;
 
         internal AsyncOperation(Action work)
         {
@@ -147,7 +148,7 @@ namespace UnityEngine
 
         internal void TryComplete()
         {
-            if (isDone)
+            if (isDone || Time.frameCount <= _frame)
                 return;
             if (!allowSceneActivation)
             {
