@@ -18,7 +18,7 @@ namespace DRARITEC.Unity
         /// Play with rescan set to true.
         /// </summary>
         private readonly List<ParticleSystem> _cachedParticleSystems = new List<ParticleSystem>();
-        private readonly List<Animation> _cachedAnimations = new List<Animation>();
+        private readonly List<UnityEngine.Animation> _cachedAnimations = new List<UnityEngine.Animation>();
         private readonly List<Animator> _cachedAnimators = new List<Animator>();
         private readonly List<IControlableFX> _cachedFXs = new List<IControlableFX>();
 
@@ -128,9 +128,9 @@ namespace DRARITEC.Unity
                 if (clear) p.Clear();
             }
 
-            foreach (var an in _cachedAnimators)
+            foreach (var a in _cachedAnimations)
             {
-                an.enabled = false;
+                a.Stop();
             }
 
             foreach (Animator an in _cachedAnimators)
@@ -160,7 +160,7 @@ namespace DRARITEC.Unity
                 _cachedParticleSystems.AddRange(GetComponentsInChildren<ParticleSystem>(true));
 
             if (!_cachedAnimations.Any())
-                _cachedAnimations.AddRange(GetComponentsInChildren<Animation>(true));
+                _cachedAnimations.AddRange(GetComponentsInChildren<UnityEngine.Animation>(true));
 
             if (!_cachedFXs.Any())
                 _cachedFXs.AddRange(GetComponentsInChildren(typeof(IControlableFX), true).Select(o => (IControlableFX)o));

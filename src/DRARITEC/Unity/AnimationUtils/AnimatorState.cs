@@ -48,7 +48,7 @@ namespace DRARITEC.Unity.AnimationUtils
         private readonly List<Action> _enterHandlers = new List<Action>();
         private readonly List<Action> _leaveHandlers = new List<Action>();
 
-        public AnimatorState(string fullPath, AnimationCurve curve)
+        public AnimatorState(string fullPath, AnimationCurve curve = null)
         {
             FullPath = fullPath;
             SpeedCurve = curve;

@@ -126,6 +126,7 @@ namespace DRARITEC.Unity.Extensions
 				if ((yl <= value && yu >= value) || (yu <= value && yl >= value))
 					yield return new FloatRange(xl, xu);
 				xl = xu;
+				yl = yu;
 			} while (xl < range.Upper);
 		}
 	}

@@ -10,7 +10,7 @@ namespace DRARITEC.Unity.Platform
 	{
 		#region Constants
 
-		private const string DefaultDeviceDatabasePath = "Config/Generated/DeviceDatabase.csv";
+		private const string DefaultDeviceDatabasePath = "Config/Generated/DeviceDatabase";
 
 		#endregion
 
@@ -134,9 +134,8 @@ namespace DRARITEC.Unity.Platform
 					// The ModelName cell is anchored, so it must match the whole model name; a row
 					// with no ModelName column gives "^$".
 					string modelNameRegex = "^" + FindValue("ModelName", keys, values) + "$";
-					// This compares against the anchored text, so it only matches a name that
-					// itself starts with "^" and ends with "$".
-					bool exactlyMatch = string.Compare(this.ModelName, modelNameRegex, true) == 0;
+					// The plain cell text also matches, for names with regex characters.
+					bool exactlyMatch = string.Compare(this.ModelName, FindValue("ModelName", keys, values), true) == 0;
 					bool regexMatch = System.Text.RegularExpressions.Regex.IsMatch(this.ModelName, modelNameRegex, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 					if (exactlyMatch || regexMatch)
 					{

@@ -56,7 +56,7 @@ namespace DRARITEC.Unity.PrefabUtils
             {
                 // This matches the filter above, and the FirstOrDefault keeps it from returning
                 // null.
-                var pr = go.GetComponents<PrefabRef>().FirstOrDefault(x => x.prefab.HasComponent<T>());
+                var pr = go.GetComponents<PrefabRef>().FirstOrDefault(x => x.prefab != null && x.prefab.HasComponent<T>());
                 var i = pr.Instantiate();
                 return i.GetComponent<T>();
             }
