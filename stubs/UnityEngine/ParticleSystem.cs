@@ -29,9 +29,9 @@ namespace UnityEngine
         [SerializeField] private float _duration = 5f;
         [SerializeField] private bool _loop = true;
         private bool _playing;
+        private float _time;
 
         public MainModule main { get { return new MainModule(this); } }
-        public float time { get; set; }
         public bool isPlaying { get { return _playing; } }
 
         public void Play()
@@ -44,7 +44,7 @@ namespace UnityEngine
             foreach (var system in withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this })
             {
                 system._playing = true;
-                system.time = 0f;
+                system._time = 0f;
             }
         }
 
@@ -61,8 +61,8 @@ namespace UnityEngine
         {
             if (!_playing)
                 return;
-            time += Time.deltaTime;
-            if (!_loop && time >= _duration)
+            _time += Time.deltaTime;
+            if (!_loop && _time >= _duration)
                 _playing = false;
         }
     }

@@ -10,7 +10,7 @@ namespace UnityUi.Localization
 {
     public static class Localization
     {
-        public const string TablePath = "Localization";
+        private const string TablePath = "Localization";
 
         private static Dictionary<string, string[]> _rows;
         private static string[] _languages;
