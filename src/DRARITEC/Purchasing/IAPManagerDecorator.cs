@@ -44,9 +44,9 @@ namespace DRARITEC.Purchasing
         {
             _purchaseListener = purchaseListener;
             _initListener = initListener;
-            _iapManager.Init(timeProvider, this, this, productInfos);
             CreateProducts(productInfos.ToArray());
             LoadPurchases();
+            _iapManager.Init(timeProvider, this, this, productInfos);
         }
 
         IEnumerable<IProduct> INativeIAPManager.GetProducts()

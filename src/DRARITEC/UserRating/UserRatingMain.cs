@@ -97,9 +97,12 @@ namespace DRARITEC.UserRating
         /// <summary>
         /// Сбрасывает ссылку на экземпляр.
         /// </summary>
-        protected void Destroy()
+        protected void OnDestroy()
         {
-            Instance = null;
+            if (Instance == this)
+            {
+                Instance = null;
+            }
         }
         #endregion
 

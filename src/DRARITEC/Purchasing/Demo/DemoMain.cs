@@ -61,9 +61,8 @@ namespace DRARITEC.Purchasing.Demo
             IAPManager.Instance.InitSucceeded += OnInitSucceeded;
             
             
-            // Only the full-version and subscription products are registered; the consumable
-            // button is mapped but its product is never passed to Init.
             IAPManager.Instance.Init(appId, 
+                new ProductInfo(ConsumableProductId, ProductType.Consumable),
                 new ProductInfo(NonConsumableProductId, ProductType.NonConsumable),
                 new ProductInfo(SubscriptionProductId, ProductType.Subscription)
             );
@@ -176,8 +175,7 @@ namespace DRARITEC.Purchasing.Demo
         
         private void StartPurchase(string productId)
         {
-            // First throws if the id is not among the registered products, so the consumable
-            // button fails here unless its product is registered.
+            // First throws if the id is not among the registered products.
             var product = IAPManager.Instance.GetProducts().First(p => p.Id == productId);
             IAPManager.Instance.LaunchPurchase(product);
         }
