@@ -1,0 +1,11 @@
+namespace DRARITEC.Zenratia.Core.Saves
+{
+    /// <summary>
+    /// PlayerPrefs keys of the saved states, by name.
+    /// </summary>
+    public enum SaveKey
+    {
+        SettingsState,
+        GameProgressState,
+    }
+}
