@@ -11,7 +11,7 @@ namespace Game.Tests.Start
             var scene = new GameObject("MainScene");
             scene.SetActive(false);
             scene.AddComponent<GameSceneInstaller>();
-            foreach (var prefab in new[] { "UI/UIController", "EntitySystem/Location" })
+            foreach (var prefab in new[] { "UI/UIController", "EntitySystem/Location", "QuestSystem/QuestSystem", "UI/Dialog/DialogView" })
                 Object.Instantiate(Resources.Load<GameObject>(prefab), scene.transform);
             scene.SetActive(true);
             return scene;

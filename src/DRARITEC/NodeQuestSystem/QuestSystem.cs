@@ -263,8 +263,7 @@ namespace DRARITEC.NodeQuestSystem
             instance.QuestActions = baseQuestActions;
 
             BaseQuestAction action = null;
-            // Nodes without IGetActionType still add the last resolved action (or null on the
-            // first node), so the action list stays aligned with node order.
+            // Only nodes with an action type add an action; notes and other plain nodes add none.
             foreach (var node in questCanvas.nodes)
             {
                 if (node is IGetActionType)
@@ -284,7 +283,7 @@ namespace DRARITEC.NodeQuestSystem
                     
                     if (action != null)
                     {
-                        var baseNode = action.BaseNode as BaseQuestNode;
+                        var baseNode = node as BaseQuestNode;
                         // Nodes without a quest id inherit the canvas id so actions can address
                         // their owning quest.
                         if (baseNode != null && baseNode.QuestId == QuestIDs.None) baseNode.QuestId = questCanvas.QuestId;
@@ -295,8 +294,8 @@ namespace DRARITEC.NodeQuestSystem
                         Debug.LogError("QuestSystem: Action for node " + node.name + " is null!");
                         return null;
                     }
+                    baseQuestActions.Add(action);
                 }
-                baseQuestActions.Add(action);
             }
             
             // Connections are wired only after every action exists, since an action may link to

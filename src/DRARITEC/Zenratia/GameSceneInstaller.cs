@@ -1,6 +1,21 @@
+using Assets.Plugins.DRARITEC.EntitySystem;
+using Assets.Scripts.Controllers;
 using DRARITEC.EntitySystem.Controllers;
+using DRARITEC.NodeQuestSystem;
+using DRARITEC.NodeQuestSystem.QuestActions.Actions;
+using DRARITEC.NodeQuestSystem.QuestActions.Adders;
+using DRARITEC.NodeQuestSystem.QuestActions.EntitySystem;
+using DRARITEC.NodeQuestSystem.QuestActions.States;
+using DRARITEC.NodeQuestSystem.QuestActions.Statistics;
+using DRARITEC.NodeQuestSystem.QuestActions.UI;
+using DRARITEC.NodeQuestSystem.Quests.Model;
 using DRARITEC.UI;
+using DRARITEC.Zenratia.Core.Saves;
+using DRARITEC.Zenratia.EntityController;
+using DRARITEC.Zenratia.Statisctics;
+using DRARITEC.Zenratia.Wrappers;
 using UnityDI;
+using UnityDI.Providers;
 using UnityDI.SceneObjectBinding;
 using UnityDI.SceneObjectBinding.Installers;
 using UnityEngine;
@@ -14,8 +29,11 @@ namespace DRARITEC.Zenratia
     /// </summary>
     public class GameSceneInstaller : SceneInstaller
     {
+        private Container _container;
+
         protected override void InstallBindings(Container container)
         {
+            _container = container;
             container
                 .RegisterInstance(Resources.Load<UISystemModelKeeper>("UI/UISystemModelKeeper"))
                 .RegisterInstance(GetComponentInChildren<BaseUIController>(true))
@@ -23,8 +41,63 @@ namespace DRARITEC.Zenratia
                 .RegisterType<BaseEntitiesController, EntitiesController>()
                 .RegisterType<IEntitiesController, EntitiesController>()
                 .RegisterType<IPrefabManager, PrefabManager>()
-                .RegisterInstance<ILocationController>(GetComponentInChildren<LocationController>(true));
+                .RegisterInstance<ILocationController>(GetComponentInChildren<LocationController>(true))
+                .RegisterInstance(container)
+                .RegisterInstance(Resources.Load<QuestModelKeeper>("QuestSystem/QuestModelKeeper"))
+                .RegisterInstance<IQuestSystem>(GetComponentInChildren<QuestSystem>(true))
+                .RegisterType<GameSaveController>()
+                .RegisterType<ISaveSystem, GameSaveController>()
+                .RegisterType<IStatisticsController, ZenratiaStatisticsController>()
+                .RegisterType<IStateWrapper, ZenratiaStateWrapper>()
+                .RegisterType<IShowDialogWrapper, ZenratiaDialogWrapper>()
+                .RegisterType<IConditionDialogShowWrapper, ZenratiaDialogWrapper>()
+                .RegisterType<IZenratiaDialogWrapper, ZenratiaDialogWrapper>()
+                .RegisterType<PauseController>()
+                .RegisterType<UnlockController>()
+                .RegisterType<ICurrentCharacterController, CurrentCharacterController>();
+            RegisterQuestActions(container);
             SceneObject.Builder = container;
+        }
+
+        /// <summary>
+        /// Each quest node gets its own action, so every resolve of an action type makes a new one.
+        /// </summary>
+        private static void RegisterQuestActions(Container container)
+        {
+            container
+                .RegisterProvider(new ActivatorObjectProvider<StartAction>())
+                .RegisterProvider(new ActivatorObjectProvider<SaveStateAction>())
+                .RegisterProvider(new ActivatorObjectProvider<FinishAction>())
+                .RegisterProvider(new ActivatorObjectProvider<SimpleAction>())
+                .RegisterProvider(new ActivatorObjectProvider<DebugAction>())
+                .RegisterProvider(new ActivatorObjectProvider<DelayAction>())
+                .RegisterProvider(new ActivatorObjectProvider<DialogShowAction>())
+                .RegisterProvider(new ActivatorObjectProvider<ConditionDialogShowAction>())
+                .RegisterProvider(new ActivatorObjectProvider<ActivateQuestAction>())
+                .RegisterProvider(new ActivatorObjectProvider<AchievementAction>())
+                .RegisterProvider(new ActivatorObjectProvider<GoToPointAction>())
+                .RegisterProvider(new ActivatorObjectProvider<PauseAction>())
+                .RegisterProvider(new ActivatorObjectProvider<PauseImmuneSetterAction>())
+                .RegisterProvider(new ActivatorObjectProvider<RewardAction>())
+                .RegisterProvider(new ActivatorObjectProvider<UnlockEntityAction>())
+                .RegisterProvider(new ActivatorObjectProvider<KillEntityAction>())
+                .RegisterProvider(new ActivatorObjectProvider<SetEntityStateAction>())
+                .RegisterProvider(new ActivatorObjectProvider<SpawnEntityAction>())
+                .RegisterProvider(new ActivatorObjectProvider<SpawnControllerEntityAction>())
+                .RegisterProvider(new ActivatorObjectProvider<StartEntityStateExecutionAction>())
+                .RegisterProvider(new ActivatorObjectProvider<SendStatisticsAction>())
+                .RegisterProvider(new ActivatorObjectProvider<WindowActQuestAction>())
+                .RegisterProvider(new ActivatorObjectProvider<AdderAction>())
+                .RegisterProvider(new ActivatorObjectProvider<AdvancedAdderAction>());
+        }
+
+        /// <summary>
+        /// Once the scene has woken, the saved game is loaded and the player's quests start.
+        /// </summary>
+        private void Start()
+        {
+            var gameSave = _container.Resolve<GameSaveController>();
+            gameSave.Load(() => _container.Resolve<IQuestSystem>().StartPlayerQuests(null, gameSave.PlayerQuests));
         }
     }
 }

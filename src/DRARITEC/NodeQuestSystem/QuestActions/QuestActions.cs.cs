@@ -12,6 +12,7 @@ using DRARITEC.NodeQuestSystem.Nodes;
 using DRARITEC.NodeQuestSystem.Nodes.Comparators;
 using DRARITEC.NodeQuestSystem.Nodes.UI;
 using DRARITEC.NodeQuestSystem.Quests.Model;
+using QuestData = DRARITEC.NodeQuestSystem.Data.QuestData;
 using DRARITEC.UI;
 using UnityDI;
 using UniRx;

@@ -121,7 +121,7 @@ namespace DRARITEC.NodeQuestSystem.Nodes.Actions
         public EntityIdsNodeList(PauseImmuneData questData)
         {
             this._questData = questData;
-            this._popupSearchState = new PopupSearchState<EntityIDs>(allowEmpty: true);
+            this._popupSearchState = new PopupSearchState<EntityIDs>(update: true);
         }
 
         public void Draw()

@@ -73,9 +73,8 @@ namespace DRARITEC.NodeQuestSystem.Nodes.Conditions
 		        if (anchors.Count > 0)
 		        {
 			        // An out-of-range anchor index is reset to 0. For example, WaypointNumber 5
-			        // with 3 anchors becomes 0. Note that an index equal to the count is not
-			        // reset.
-			        if (Condition.WaypointNumber > anchors.Count)
+			        // with 3 anchors becomes 0, and so does 3.
+			        if (Condition.WaypointNumber >= anchors.Count)
 				        Condition.WaypointNumber = 0;
 			        
 			        for (var index = 0; index < anchors.Count; index++)

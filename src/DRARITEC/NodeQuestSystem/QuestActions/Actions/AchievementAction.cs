@@ -27,13 +27,12 @@ namespace DRARITEC.NodeQuestSystem.QuestActions.Actions
             base.Init(actionNode);
             Node = actionNode as AchievementNode;
             QuestData = Node.QuestData;
+            data = new Quests.Model.AchievementData { QuestId = Node.QuestId };
         }
 
         protected override void Execute()
         {
             base.Execute();
-            // data is never assigned in this class, so the counter must be supplied before the
-            // first run.
             data.Count ++;
             Debug.Log($"Achievement Action {data.QuestId} count {data.Count}" );
             // Exact equality: if the counter ever passes the target, for example a target of 3

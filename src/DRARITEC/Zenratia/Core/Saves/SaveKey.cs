@@ -7,5 +7,6 @@ namespace DRARITEC.Zenratia.Core.Saves
     {
         SettingsState,
         GameProgressState,
+        PlayerQuests,
     }
 }

@@ -1,0 +1,9 @@
+using System;
+
+namespace DRARITEC.NodeQuestSystem.Data.Adders
+{
+    [Serializable]
+    public class AdderData : QuestData
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+
+namespace DRARITEC.NodeQuestSystem.Data.EntitySystem
+{
+    [Serializable]
+    public class KillEntityQuestData : QuestData
+    {
+        public List<EntityAmountPair> KillEntityPairs = new List<EntityAmountPair>();
+    }
+}

@@ -1,0 +1,8 @@
+namespace DRARITEC.Zenratia.UI.Dialog
+{
+    public enum AnimatedButtonState
+    {
+        Visible,
+        Hiden
+    }
+}

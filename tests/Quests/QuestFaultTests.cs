@@ -1,0 +1,47 @@
+using DRARITEC.NodeQuestSystem.Canvas;
+using DRARITEC.NodeQuestSystem.Data;
+using DRARITEC.NodeQuestSystem.Nodes;
+using DRARITEC.NodeQuestSystem.Nodes.Actions;
+using DRARITEC.NodeQuestSystem.QuestActions.Actions;
+using DRARITEC.NodeQuestSystem.QuestActions.States;
+using DRARITEC.NodeQuestSystem.Quests;
+using QuestData = DRARITEC.NodeQuestSystem.Quests.Model.QuestData;
+using NodeEditorFramework;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Quests
+{
+    public class QuestFaultTests : QuestTest
+    {
+        [Fact]
+        public void NodesOfACanvasMadeInCodeGetItsQuestWhenTheQuestIsBuilt()
+        {
+            var canvas = ScriptableObject.CreateInstance<QuestSystemCanvasType>();
+            canvas.QuestId = QuestIDs.QUEST62;
+            var start = Node.Create<StartQuestNode>(canvas);
+            start.QuestData.QuestId = QuestIDs.QUEST62;
+            var debug = Node.Create<DebugNode>(canvas);
+            debug.QuestData = new DebugNodeData { DebugMessage = "built in code" };
+            start.outputKnob.ApplyConnection(debug.inputKnob);
+            QuestSystem.QuestsCanvases.Add(canvas);
+
+            QuestSystem.StartQuest(null, QuestIDs.QUEST62, QuestStages.None);
+            EngineDriver.Step();
+
+            Assert.Equal(QuestIDs.QUEST62, debug.QuestId);
+            Assert.IsType<DebugAction>(Quest(QuestIDs.QUEST62).CurrentAction);
+            Assert.True(Logged("[DebugAction]: built in code"));
+        }
+
+        [Fact]
+        public void QuestsBuiltFromTheirIdsStartAtTheirStartWhenTheirRecordsArePassedBack()
+        {
+            QuestSystem.InitQuests(new System.Collections.Generic.List<QuestData> { new QuestData { QuestId = QuestIDs.QUEST3 } }, () => { });
+            QuestSystem.StartPlayerQuests(null, QuestSystem.QuestPairs);
+
+            Assert.IsType<StartAction>(Quest(QuestIDs.QUEST3).CurrentAction);
+            Assert.Equal(QuestStages.QUEST3_Start, Quest(QuestIDs.QUEST3).QuestData.QuestStage);
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System.Linq;
+using DRARITEC.EntitySystem.Controllers;
+using DRARITEC.NodeQuestSystem;
+using DRARITEC.NodeQuestSystem.Quests;
+using DRARITEC.Zenratia.UI.Dialog;
+using Game.Tests.Start;
+using UnityDI;
+using UnityDI.SceneObjectBinding;
+using UnityEngine;
+using AnimationEvent = DRARITEC.Zenratia.UI.Dialog.AnimationEvent;
+
+namespace Game.Tests.Quests
+{
+    /// <summary>MainScene as the host builds it, woken; the saved game has no quests under way.</summary>
+    public abstract class QuestTest : EngineTest
+    {
+        protected readonly Container Container;
+        protected readonly QuestSystem QuestSystem;
+        protected readonly DialogView DialogView;
+
+        protected QuestTest()
+        {
+            PlayerPrefs.SetString("PlayerQuests", "[]");
+            var scene = MainScene.Build();
+            QuestSystem = scene.GetComponentInChildren<QuestSystem>();
+            DialogView = scene.GetComponentInChildren<DialogView>();
+            Container = (Container)SceneObject.Builder;
+            EngineDriver.Step(0.1f);
+        }
+
+        protected Quest Quest(QuestIDs id) => QuestSystem.Quests.FirstOrDefault(q => q.QuestData.QuestId == id);
+
+        protected BaseEntityController Entity(string guid) => Container.Resolve<IEntitiesController>().GetEntityOnLocation(guid);
+
+        protected bool Logged(string message) => EngineDriver.Log.Any(l => l.Value == message);
+
+        /// <summary>Answers the dialog on screen; the bubbles' animations end as their clips would.</summary>
+        protected void Answer(int index)
+        {
+            var speaker = DialogView.CurrentDialogButton;
+            speaker.ReportFromAnimation(AnimationEvent.ShowEnd);
+            EngineDriver.Step();
+            DialogView.AnswerButtons.ForEach(b => b.ReportFromAnimation(AnimationEvent.ShowEnd));
+            EngineDriver.Step();
+            DialogView.AnswerButtons[index].Button.onClick.Invoke();
+            EngineDriver.Step();
+            DialogView.AnswerButtons.ForEach(b => b.ReportFromAnimation(AnimationEvent.HideEnd));
+            EngineDriver.Step();
+            speaker.ReportFromAnimation(AnimationEvent.HideEnd);
+            EngineDriver.Step();
+        }
+    }
+}
