@@ -71,7 +71,7 @@ namespace DRARITEC.ExtendedNotifications
 
             extendedLocalNotification.OnCreate();
 
-            // This cast throws unless the notification converts to ExtendedAndroidNotification.
+            // The explicit conversion carries the moved fireDate as delayMs.
             CreateAndroidNotification((ExtendedAndroidNotification) extendedLocalNotification);
 
             return extendedLocalNotification;
