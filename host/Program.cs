@@ -1,15 +1,56 @@
-// The start: plays the engine's part. It runs the engine stand-in's frames and prints the log.
+// The start: plays the engine's part. It registers the game's scenes, loads the intro and runs frames near
+// real time until the game idles (no new log line for IdleSeconds), quits, or reaches the frame cap (the
+// first argument), printing the log as it goes.
+using System.Linq;
+using System.Threading;
+using DRARITEC.Zenratia;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Host
 {
     public static class Program
     {
+        private const float FrameTime = 1f / 30f;
+        private const float IdleSeconds = 8f;
+
         public static void Main(string[] args)
         {
-            Debug.Log("Engine stand-in: running an empty scene");
-            EngineDriver.Run(30);
+            var frameCap = args.Length > 0 ? int.Parse(args[0]) : 30 * 60 * 5;
+            SceneManager.Register("Intro", () => Object.Instantiate(Resources.Load<GameObject>("Intro/GameIntro")));
+            SceneManager.Register("MainScene", () =>
+            {
+                // The scene's objects are made inactive and woken after the installer, which registers them.
+                var objects = new[] { "UI/UIController", "ScenesSystem/ScenesSystem", "Audio/SoundController", "EntitySystem/Location" }
+                    .Select(InstantiateInactive).ToList();
+                new GameObject("SceneInstaller").AddComponent<GameSceneInstaller>();
+                objects.ForEach(o => o.SetActive(true));
+            });
+            SceneManager.sceneLoaded += (scene, mode) => Debug.Log("Scene " + scene.name + " loaded");
+            SceneManager.LoadScene("Intro");
+
+            var logged = 0;
+            var lastNews = 0f;
+            while (!EngineDriver.QuitRequested && Time.frameCount < frameCap && Time.time - lastNews < IdleSeconds)
+            {
+                EngineDriver.Step(FrameTime);
+                Thread.Sleep((int)(FrameTime * 1000));
+                if (EngineDriver.Log.Count != logged)
+                {
+                    logged = EngineDriver.Log.Count;
+                    lastNews = Time.time;
+                }
+            }
             Debug.Log("Ran " + Time.frameCount + " frames, game time " + Time.time.ToString("F2") + " s");
+        }
+
+        private static GameObject InstantiateInactive(string prefabPath)
+        {
+            var prefab = Resources.Load<GameObject>(prefabPath);
+            prefab.SetActive(false);
+            var instance = Object.Instantiate(prefab);
+            prefab.SetActive(true);
+            return instance;
         }
     }
 }

@@ -1,20 +1,32 @@
+using System.Linq;
 using DRARITEC.Zenratia;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Game.Tests.Start
 {
-    /// <summary>MainScene as the host builds it: the installer first on an inactive root, the scene objects below, then woken.</summary>
+    /// <summary>The scenes as the host registers them: the intro, and MainScene whose objects wake after its installer.</summary>
     internal static class MainScene
     {
-        public static GameObject Build(params string[] prefabs)
+        public static void Build()
         {
-            var scene = new GameObject("MainScene");
-            scene.SetActive(false);
-            scene.AddComponent<GameSceneInstaller>();
-            foreach (var prefab in new[] { "UI/UIController", "EntitySystem/Location" })
-                Object.Instantiate(Resources.Load<GameObject>(prefab), scene.transform);
-            scene.SetActive(true);
-            return scene;
+            var objects = new[] { "UI/UIController", "ScenesSystem/ScenesSystem", "Audio/SoundController", "EntitySystem/Location" }
+                .Select(path =>
+                {
+                    var prefab = Resources.Load<GameObject>(path);
+                    prefab.SetActive(false);
+                    var instance = Object.Instantiate(prefab);
+                    prefab.SetActive(true);
+                    return instance;
+                }).ToList();
+            new GameObject("SceneInstaller").AddComponent<GameSceneInstaller>();
+            objects.ForEach(o => o.SetActive(true));
+        }
+
+        public static void Register()
+        {
+            SceneManager.Register("Intro", () => Object.Instantiate(Resources.Load<GameObject>("Intro/GameIntro")));
+            SceneManager.Register("MainScene", Build);
         }
     }
 }

@@ -14,7 +14,8 @@ namespace Game.Tests.UI
 
         public WindowManagerTests()
         {
-            _ui = MainScene.Build().GetComponentInChildren<BaseUIController>();
+            MainScene.Build();
+            _ui = Object.FindObjectOfType<BaseUIController>();
             _ui.WindowOpened += w => _events.Add("opened " + w.WindowId);
             _ui.WindowClosed += w => _events.Add("closed " + w.WindowId);
             _ui.WindowHided += (w, h) => _events.Add("hided " + h);
@@ -44,6 +45,15 @@ namespace Game.Tests.UI
             Assert.False(map);
             Assert.Equal(new[] { "opened MapWindow", "opened MapWindow", "hided True", "blocked True", "blocked True",
                 "closed MapWindow", "closed MapWindow" }, _events);
+        }
+
+        [Fact]
+        public void AWindowDestroyedWithoutClosingLeavesTheList()
+        {
+            Object.Destroy(_ui.OpenWindow(WindowId.MapWindow).gameObject);
+            EngineDriver.Step(0.1f);
+            _ui.CloseAllWindows();
+            Assert.Equal(new[] { "opened MapWindow", "closed MapWindow" }, _events);
         }
 
         [Fact]

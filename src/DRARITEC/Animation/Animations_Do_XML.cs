@@ -66,9 +66,6 @@ namespace DRARITEC.Animation
                     XmlSerializerNamespaces emptyNamespaces = new XmlSerializerNamespaces();
                     emptyNamespaces.Add("", "");
                     xsz.Serialize(writer, obj, emptyNamespaces);
-
-                    fs.Flush();
-                    fs.Close();
                 }
             }
         }

@@ -63,7 +63,18 @@ namespace DRARITEC.Animation
 				return;
 			}
 
-			var fx = GetMountableFX(fxEntry);
+			PlayingFX playingFX;
+
+			if (_playingFxs.TryGetValue(entryName, out playingFX))
+			{
+				playingFX.Stop();
+				_playingFxs.Remove(entryName);
+			}
+
+			// The pooled instance is parented to the first mount point even if that point is null
+			// and skipped below.
+			var poolObject = PoolManagerSingleton.Pop(fxEntry.PrefabFX.gameObject, Vector3.zero, mountPoints.First().transform, true);
+			var fx = poolObject.Instance.GetComponent(typeof(IMountableFX)) as IMountableFX;
 
 			if (fx != null)
 			{
@@ -90,17 +101,7 @@ namespace DRARITEC.Animation
 				}
 			}
 
-			PlayingFX playingFX;
-
-			if (_playingFxs.TryGetValue(entryName, out playingFX))
-			{
-				playingFX.Stop();
-				_playingFxs.Remove(entryName);
-			}
-
-			// The pooled instance is parented to the first mount point even if that point was null
-			// and skipped above.
-			playingFX = new PlayingFX(PoolManagerSingleton.Pop(fxEntry.PrefabFX.gameObject, Vector3.zero, mountPoints.First().transform, true));
+			playingFX = new PlayingFX(poolObject);
 			_playingFxs.Add(entryName, playingFX.Play());
 		}
 
@@ -129,14 +130,6 @@ namespace DRARITEC.Animation
 				return;
 			}
 
-			var fx = GetMountableFX(fxEntry);
-
-			if (fx != null)
-			{
-				int i = 0;
-				fx.SetMountPoint(i++, fxEntry.DefaultMount.transform);
-			}
-
 			PlayingFX playingFX;
 
 			if (_playingFxs.TryGetValue(entryName, out playingFX))
@@ -145,7 +138,16 @@ namespace DRARITEC.Animation
 				_playingFxs.Remove(entryName);
 			}
 
-			playingFX = new PlayingFX(PoolManagerSingleton.Pop(fxEntry.PrefabFX.gameObject, Vector3.zero, fxEntry.DefaultMount.transform, true));
+			var poolObject = PoolManagerSingleton.Pop(fxEntry.PrefabFX.gameObject, Vector3.zero, fxEntry.DefaultMount.transform, true);
+			var fx = poolObject.Instance.GetComponent(typeof(IMountableFX)) as IMountableFX;
+
+			if (fx != null)
+			{
+				int i = 0;
+				fx.SetMountPoint(i++, fxEntry.DefaultMount.transform);
+			}
+
+			playingFX = new PlayingFX(poolObject);
 			_playingFxs.Add(entryName, playingFX.Play());
 		}
 
@@ -177,10 +179,6 @@ namespace DRARITEC.Animation
 			return 1;
 		}
 
-		/// <summary>
-		/// Mount points are set on the prefab asset itself, not on the popped instance, so the
-		/// values are shared by every instance popped afterwards.
-		/// </summary>
 		private static IMountableFX GetMountableFX(FXContainerEntry entry)
 		{
 			if (entry.PrefabFX == null)

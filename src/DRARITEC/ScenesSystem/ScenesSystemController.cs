@@ -82,6 +82,8 @@ namespace DRARITEC.ScenesSystem
                         {
                             SceneEndLoading(sceneId);
                         }
+                        observer.OnNext(default(Unit));
+                        observer.OnCompleted();
                     })
                     .Subscribe();
 

@@ -13,6 +13,14 @@ namespace DRARITEC.Unity.Extensions
 			return parent == null ? gameObject.name : parent.gameObject.GetPath() + "/" + gameObject.name;
 		}
 
+		/// <summary>
+		/// Name of the prefab the object was made from: its own name without the "(Clone)" marks.
+		/// </summary>
+		public static string GetPrefabName(this GameObject gameObject)
+		{
+			return gameObject.name.Replace("(Clone)", string.Empty).Trim();
+		}
+
 		public static bool HasComponent<T>(this GameObject gameObject) where T : Component
 		{
 			return gameObject.GetComponent<T>() != null;
