@@ -1,0 +1,32 @@
+using System.Linq;
+using DRARITEC.Zenratia;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Game.Tests.Start
+{
+    /// <summary>The scenes as the host registers them: the intro, and MainScene whose objects wake after its installer.</summary>
+    internal static class MainScene
+    {
+        public static void Build()
+        {
+            var objects = new[] { "UI/UIController", "ScenesSystem/ScenesSystem", "Audio/SoundController", "EntitySystem/Location" }
+                .Select(path =>
+                {
+                    var prefab = Resources.Load<GameObject>(path);
+                    prefab.SetActive(false);
+                    var instance = Object.Instantiate(prefab);
+                    prefab.SetActive(true);
+                    return instance;
+                }).ToList();
+            new GameObject("SceneInstaller").AddComponent<GameSceneInstaller>();
+            objects.ForEach(o => o.SetActive(true));
+        }
+
+        public static void Register()
+        {
+            SceneManager.Register("Intro", () => Object.Instantiate(Resources.Load<GameObject>("Intro/GameIntro")));
+            SceneManager.Register("MainScene", Build);
+        }
+    }
+}
