@@ -14,13 +14,13 @@ namespace Game.Tests.Quests
         [Fact]
         public void MainSceneStartsTheTutorialOfANewGame()
         {
-            var scene = MainScene.Build();
+            MainScene.Build();
             EngineDriver.Run(10);
 
-            var quest = scene.GetComponentInChildren<QuestSystem>().Quests.Single();
+            var quest = Object.FindObjectOfType<QuestSystem>().Quests.Single();
             Assert.Equal(QuestIDs.QUEST1, quest.QuestData.QuestId);
             Assert.IsType<DialogShowAction>(quest.CurrentAction);
-            Assert.Equal("Ready to defend the town?", scene.GetComponentInChildren<DialogView>().CurrentDialogButton.Text.text);
+            Assert.Equal("Ready to defend the town?", Object.FindObjectOfType<DialogView>().CurrentDialogButton.Text.text);
             Assert.Equal(new[] { "Start Action", "Debug Action", "Send Statistics", "Pause Immune Setter Action", "Dialog Show Action" },
                 EngineDriver.Log.Select(l => l.Value).Where(m => m.EndsWith("Action") || m == "Send Statistics"));
         }

@@ -21,9 +21,9 @@ namespace Game.Tests.Quests
         protected QuestTest()
         {
             PlayerPrefs.SetString("PlayerQuests", "[]");
-            var scene = MainScene.Build();
-            QuestSystem = scene.GetComponentInChildren<QuestSystem>();
-            DialogView = scene.GetComponentInChildren<DialogView>();
+            MainScene.Build();
+            QuestSystem = Object.FindObjectOfType<QuestSystem>();
+            DialogView = Object.FindObjectOfType<DialogView>();
             Container = (Container)SceneObject.Builder;
             EngineDriver.Step(0.1f);
         }

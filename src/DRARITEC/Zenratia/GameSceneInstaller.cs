@@ -1,5 +1,7 @@
+using System.Linq;
 using Assets.Plugins.DRARITEC.EntitySystem;
 using Assets.Scripts.Controllers;
+using DRARITEC.Audio;
 using DRARITEC.EntitySystem.Controllers;
 using DRARITEC.NodeQuestSystem;
 using DRARITEC.NodeQuestSystem.QuestActions.Actions;
@@ -9,6 +11,7 @@ using DRARITEC.NodeQuestSystem.QuestActions.States;
 using DRARITEC.NodeQuestSystem.QuestActions.Statistics;
 using DRARITEC.NodeQuestSystem.QuestActions.UI;
 using DRARITEC.NodeQuestSystem.Quests.Model;
+using DRARITEC.ScenesSystem;
 using DRARITEC.UI;
 using DRARITEC.Zenratia.Core.Saves;
 using DRARITEC.Zenratia.EntityController;
@@ -23,9 +26,9 @@ using UnityEngine;
 namespace DRARITEC.Zenratia
 {
     /// <summary>
-    /// The composition root of MainScene: registers the game's services and the scene objects below it
-    /// in a new container and makes that container the builder of every SceneObject. It sits first on
-    /// the scene's root, so it wakes before the objects it registers.
+    /// The composition root of MainScene: registers the game's services and the scene's objects in a new
+    /// container and makes that container the builder of every SceneObject. It wakes before the objects
+    /// it registers.
     /// </summary>
     public class GameSceneInstaller : SceneInstaller
     {
@@ -36,15 +39,17 @@ namespace DRARITEC.Zenratia
             _container = container;
             container
                 .RegisterInstance(Resources.Load<UISystemModelKeeper>("UI/UISystemModelKeeper"))
-                .RegisterInstance(GetComponentInChildren<BaseUIController>(true))
+                .RegisterInstance(Resources.Load<ScenesModelKeeper>("ScenesSystem/ScenesModelKeeper"))
+                .RegisterInstance(FindInScene<BaseUIController>())
+                .RegisterType<AudioSettings>()
                 .RegisterType<EntitiesController>()
                 .RegisterType<BaseEntitiesController, EntitiesController>()
                 .RegisterType<IEntitiesController, EntitiesController>()
                 .RegisterType<IPrefabManager, PrefabManager>()
-                .RegisterInstance<ILocationController>(GetComponentInChildren<LocationController>(true))
+                .RegisterInstance<ILocationController>(FindInScene<LocationController>())
                 .RegisterInstance(container)
                 .RegisterInstance(Resources.Load<QuestModelKeeper>("QuestSystem/QuestModelKeeper"))
-                .RegisterInstance<IQuestSystem>(GetComponentInChildren<QuestSystem>(true))
+                .RegisterInstance<IQuestSystem>(FindInScene<QuestSystem>())
                 .RegisterType<GameSaveController>()
                 .RegisterType<ISaveSystem, GameSaveController>()
                 .RegisterType<IStatisticsController, ZenratiaStatisticsController>()
@@ -98,6 +103,11 @@ namespace DRARITEC.Zenratia
         {
             var gameSave = _container.Resolve<GameSaveController>();
             gameSave.Load(() => _container.Resolve<IQuestSystem>().StartPlayerQuests(null, gameSave.PlayerQuests));
+        }
+
+        private T FindInScene<T>() where T : Component
+        {
+            return gameObject.scene.GetRootGameObjects().Select(r => r.GetComponentInChildren<T>(true)).FirstOrDefault(c => c != null);
         }
     }
 }
