@@ -21,7 +21,7 @@ namespace Game.Tests.Quests
         [Fact]
         public void LoadsTheQuestCanvasesWhenItWakes()
         {
-            Assert.Equal(new[] { QuestIDs.QUEST1, QuestIDs.QUEST2, QuestIDs.QUEST3 }, QuestSystem.QuestsCanvases.Select(c => c.QuestId).OrderBy(id => id));
+            Assert.Equal(new[] { QuestIDs.QUEST1, QuestIDs.QUEST2, QuestIDs.QUEST3, QuestIDs.QUEST4 }, QuestSystem.QuestsCanvases.Select(c => c.QuestId).OrderBy(id => id));
             Assert.Equal(3, QuestSystem.QuestModelKeeper.QuestModels.Count);
             Assert.Empty(QuestSystem.Quests);
         }

@@ -11,7 +11,11 @@ namespace DRARITEC.NodeQuestSystem.Conditions
 {
 }
 
-namespace DRARITEC.NodeQuestSystem.Data.Comparators
+namespace DRARITEC.NodeQuestSystem.Data.States
+{
+}
+
+namespace DRARITEC.NodeQuestSystem.Data.States.Views
 {
 }
 
@@ -19,7 +23,23 @@ namespace DRARITEC.NodeQuestSystem.Nodes.CommonTypes
 {
 }
 
-namespace DRARITEC.NodeQuestSystem.Nodes.Comparators
+namespace DRARITEC.NodeQuestSystem.Utilities
+{
+}
+
+namespace DRARITEC.GuidSystem
+{
+}
+
+namespace DRARITEC.StorageSystem
+{
+}
+
+namespace DRARITEC.StorageSystem.Loaders
+{
+}
+
+namespace DRARITEC.VectorUI
 {
 }
 

@@ -6,6 +6,8 @@ using DRARITEC.EntitySystem.Controllers;
 using DRARITEC.NodeQuestSystem;
 using DRARITEC.NodeQuestSystem.QuestActions.Actions;
 using DRARITEC.NodeQuestSystem.QuestActions.Adders;
+using DRARITEC.NodeQuestSystem.QuestActions.Comparators;
+using DRARITEC.NodeQuestSystem.QuestActions.Comparators.Conditions;
 using DRARITEC.NodeQuestSystem.QuestActions.EntitySystem;
 using DRARITEC.NodeQuestSystem.QuestActions.States;
 using DRARITEC.NodeQuestSystem.QuestActions.Statistics;
@@ -61,6 +63,7 @@ namespace DRARITEC.Zenratia
                 .RegisterType<UnlockController>()
                 .RegisterType<ICurrentCharacterController, CurrentCharacterController>();
             RegisterQuestActions(container);
+            RegisterQuestConditions(container);
             SceneObject.Builder = container;
         }
 
@@ -93,7 +96,32 @@ namespace DRARITEC.Zenratia
                 .RegisterProvider(new ActivatorObjectProvider<SendStatisticsAction>())
                 .RegisterProvider(new ActivatorObjectProvider<WindowActQuestAction>())
                 .RegisterProvider(new ActivatorObjectProvider<AdderAction>())
-                .RegisterProvider(new ActivatorObjectProvider<AdvancedAdderAction>());
+                .RegisterProvider(new ActivatorObjectProvider<AdvancedAdderAction>())
+                .RegisterProvider(new ActivatorObjectProvider<ComparatorAction>());
+        }
+
+        /// <summary>
+        /// Each container of a comparator, and each condition in it, gets its own controller, which
+        /// listens to the scene's systems.
+        /// </summary>
+        private void RegisterQuestConditions(Container container)
+        {
+            container
+                .RegisterInstance<IScenesSystem>(FindInScene<ScenesSystemController>())
+                .RegisterProvider(new ActivatorObjectProvider<ContainerController>())
+                .RegisterProvider(new ActivatorObjectProvider<EntityEnterTriggerCountConditionController>())
+                .RegisterProvider(new ActivatorObjectProvider<EntityFinishStateConditionController>())
+                .RegisterProvider(new ActivatorObjectProvider<EntityInteractedConditionController>())
+                .RegisterProvider(new ActivatorObjectProvider<GoToEntityConditionController>())
+                .RegisterProvider(new ActivatorObjectProvider<GoToPointConditionController>())
+                .RegisterProvider(new ActivatorObjectProvider<KillEntityConditionController>())
+                .RegisterProvider(new ActivatorObjectProvider<QuestChangeStageConditionController>())
+                .RegisterProvider(new ActivatorObjectProvider<SelectEntityIdConditionController>())
+                .RegisterProvider(new ActivatorObjectProvider<SimpleConditionController>())
+                .RegisterProvider(new ActivatorObjectProvider<SpawnEntityConditionController>())
+                .RegisterProvider(new ActivatorObjectProvider<TriggerStayConditionController>())
+                .RegisterProvider(new ActivatorObjectProvider<WaitForSceneConditionController>())
+                .RegisterProvider(new ActivatorObjectProvider<WaitForWindowConditionController>());
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ namespace DRARITEC.NodeQuestSystem.Quests
         QUEST1,
         QUEST2,
         QUEST3,
+        QUEST4,
         QUEST23,
         QUEST62
     }

@@ -20,6 +20,8 @@ namespace DRARITEC.NodeQuestSystem.Quests
         public static QuestStages QUEST2_Finish = new QuestStages("QUEST2_Finish");
         public static QuestStages QUEST3_Start = new QuestStages("QUEST3_Start");
         public static QuestStages QUEST3_Finish = new QuestStages("QUEST3_Finish");
+        public static QuestStages QUEST4_Start = new QuestStages("QUEST4_Start");
+        public static QuestStages QUEST4_Watch = new QuestStages("QUEST4_Watch");
 
         [SerializeField, JsonProperty]
         private string _name;

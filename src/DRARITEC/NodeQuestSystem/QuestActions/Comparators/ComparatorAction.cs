@@ -64,8 +64,7 @@ namespace DRARITEC.NodeQuestSystem.QuestActions.Comparators
                 if (nextNode == null)
                 {
                     Debug.LogWarning("Can't get nex node in " + BaseNode.Title);
-                    // One unconnected output stops linking the remaining containers.
-                    return;
+                    continue;
                 }
                 foreach (var action in actions)
                 {
@@ -135,13 +134,12 @@ namespace DRARITEC.NodeQuestSystem.QuestActions.Comparators
             {
                 return;
             }
+            _containersInitiated = true;
+            ReSubscribe();
             foreach (var controller in _containerControllers)
             {
                 controller.LateInit(this, Quest);
-                controller.ConditionStoreData += OnContainerControllerStoreData;
             }
-
-            _containersInitiated = true;
         }
 
         private void OnContainerControllerStoreData()
