@@ -1,9 +1,15 @@
-// The start: plays the engine's part. It registers the game's scenes, loads the intro and runs frames near
-// real time until the game idles (no new log line for IdleSeconds), quits, or reaches the frame cap (the
-// first argument), printing the log as it goes.
+// The start: plays the engine's part. It registers the game's scenes, puts the store on this machine (the
+// billing plugin stand-in listing the game's products, the validation server stand-in under the code's server
+// name; neither approves anything), loads the intro and runs frames near real time until the game idles (no
+// new log line for IdleSeconds), quits, or reaches the frame cap (the first argument), printing the log as it
+// goes.
 using System.Linq;
 using System.Threading;
+using DRARITEC.UI;
 using DRARITEC.Zenratia;
+using DRARITEC.Zenratia.Purchasing;
+using GooglePlayBilling;
+using PurchaseValidationServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -17,6 +23,10 @@ namespace Host
         public static void Main(string[] args)
         {
             var frameCap = args.Length > 0 ? int.Parse(args[0]) : 30 * 60 * 5;
+            using var validationServer = new ValidationServer();
+            System.Environment.SetEnvironmentVariable(WWW.HostsSetting, "api.validation.example=" + validationServer.Address);
+            BillingPlugin.Install();
+            BillingPlugin.AddProduct(PurchaseManager.FullVersionProductId, "Full version", "All locations", 1.99m, "USD");
             SceneManager.Register("Intro", () => Object.Instantiate(Resources.Load<GameObject>("Intro/GameIntro")));
             SceneManager.Register("MainScene", () =>
             {
@@ -27,7 +37,15 @@ namespace Host
                 new GameObject("SceneInstaller").AddComponent<GameSceneInstaller>();
                 objects.ForEach(o => o.SetActive(true));
             });
-            SceneManager.sceneLoaded += (scene, mode) => Debug.Log("Scene " + scene.name + " loaded");
+            // The lightmaps scenes hold only baked lighting.
+            SceneManager.Register("LightmapsTown", () => { });
+            SceneManager.Register("LightmapsIndustrial", () => { });
+            SceneManager.sceneLoaded += (scene, mode) =>
+            {
+                Debug.Log("Scene " + scene.name + " loaded");
+                if (scene.name == "MainScene")
+                    Object.FindObjectOfType<BaseUIController>().WindowOpened += w => Debug.Log("Window " + w.WindowId + " opened");
+            };
             SceneManager.LoadScene("Intro");
 
             var logged = 0;

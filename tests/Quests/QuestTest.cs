@@ -11,7 +11,7 @@ using AnimationEvent = DRARITEC.Zenratia.UI.Dialog.AnimationEvent;
 
 namespace Game.Tests.Quests
 {
-    /// <summary>MainScene as the host builds it, woken; the saved game has no quests under way.</summary>
+    /// <summary>MainScene as the host builds it, woken; the saved game has no quests under way, and its level's quest is none of those run here.</summary>
     public abstract class QuestTest : EngineTest
     {
         protected readonly Container Container;
@@ -21,6 +21,7 @@ namespace Game.Tests.Quests
         protected QuestTest()
         {
             PlayerPrefs.SetString("PlayerQuests", "[]");
+            PlayerPrefs.SetString("GameProgressState", "{\"CurrentSceneQuestId\": \"QUEST23\"}");
             MainScene.Build();
             QuestSystem = Object.FindObjectOfType<QuestSystem>();
             DialogView = Object.FindObjectOfType<DialogView>();

@@ -15,12 +15,13 @@ namespace Game.Tests.UI
         public WindowManagerTests()
         {
             MainScene.Build();
+            EngineDriver.Step(0.1f);
             _ui = Object.FindObjectOfType<BaseUIController>();
+            _ui.CloseAllWindows();
             _ui.WindowOpened += w => _events.Add("opened " + w.WindowId);
             _ui.WindowClosed += w => _events.Add("closed " + w.WindowId);
             _ui.WindowHided += (w, h) => _events.Add("hided " + h);
             _ui.WindowBlocked += (w, b) => _events.Add("blocked " + b);
-            EngineDriver.Step(0.1f);
         }
 
         [Fact]

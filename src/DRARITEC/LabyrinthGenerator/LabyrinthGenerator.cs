@@ -5,6 +5,7 @@ using DRARITEC.Zenratia.Config;
 using DRARITEC.EntitySystem;
 using DRARITEC.Generic.Extensions;
 using DRARITEC.NodeQuestSystem;
+using DRARITEC.Unity.Extensions;
 using UnityDI;
 using UnityEngine;
 using UnityEngine.AI;
@@ -67,6 +68,8 @@ namespace DRARITEC.LabyrinthGenerator
 
                 Object.Destroy(room.gameObject);
             }
+            Rooms.Clear();
+            _doorSidesesQueue.Clear();
         }
 
         /// <summary>
@@ -188,7 +191,7 @@ namespace DRARITEC.LabyrinthGenerator
             else
             {
                 // Middle rooms need more than one door so the chain can keep going from them.
-                var _roomsPrefabsList = _roomsPrefabs.Except(new[] { startRoom }).Where(r => r.Doors.Length > 1 && !r.IsStartRoom).ToList();
+                var _roomsPrefabsList = _roomsPrefabs.Where(r => r.name != startRoom.gameObject.GetPrefabName()).Where(r => r.Doors.Length > 1 && !r.IsStartRoom).ToList();
                 _roomsPrefabsList = GenerateAvailableRooms(_roomsPrefabsList);
                 // In the tutorial, rooms are taken in list order by their position in the chain
                 // instead of at random.

@@ -122,7 +122,7 @@ namespace DRARITEC.Zenratia
 
             // This path finishes a level only on a replay of a finished location; first
             // playthroughs finish through the quest event above.
-            if (model.DataModel.EntityId == EntityIDs.Gameplay && states == EntitiesStates.Gameplay_Finish &&
+            if (model.DataModel.EntityId == EntityIDs.Gameplay && states == EntitiesStates.Gameplay_Finish && Gameplay != null &&
                 UserState.IsLocationComplete(Gameplay.LocationId))
               OnLevelComplete();
           };
@@ -263,7 +263,7 @@ namespace DRARITEC.Zenratia
       Gameplay = SpawnGameplayEntity();
       Gameplay.LocationId = locationId;
 
-      UiController.HideFader();
+      UiController.HideFader(null);
     }
 
     private void UpdateCurrentLocationType()
@@ -280,7 +280,7 @@ namespace DRARITEC.Zenratia
     }
 
     private Gameplay SpawnGameplayEntity() =>
-      (Gameplay) EntitiesController.SpawnNewEntity(EntityIDs.Gameplay);
+      (Gameplay) EntitiesController.SpawnNewEntity(EntityIDs.Gameplay, EntityIDs.None);
 
     private void LoadLightmaps(EntityIDs locaionId)
     {

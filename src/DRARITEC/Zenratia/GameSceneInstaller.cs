@@ -13,8 +13,11 @@ using DRARITEC.NodeQuestSystem.QuestActions.UI;
 using DRARITEC.NodeQuestSystem.Quests.Model;
 using DRARITEC.ScenesSystem;
 using DRARITEC.UI;
+using DRARITEC.Zenratia.Config;
 using DRARITEC.Zenratia.Core.Saves;
 using DRARITEC.Zenratia.EntityController;
+using DRARITEC.Zenratia.Purchasing;
+using DRARITEC.Zenratia.Quests;
 using DRARITEC.Zenratia.Statisctics;
 using DRARITEC.Zenratia.Wrappers;
 using UnityDI;
@@ -37,6 +40,7 @@ namespace DRARITEC.Zenratia
         protected override void InstallBindings(Container container)
         {
             _container = container;
+            var questSystem = FindInScene<ZenratiaQuestSystem>();
             container
                 .RegisterInstance(Resources.Load<UISystemModelKeeper>("UI/UISystemModelKeeper"))
                 .RegisterInstance(Resources.Load<ScenesModelKeeper>("ScenesSystem/ScenesModelKeeper"))
@@ -49,9 +53,21 @@ namespace DRARITEC.Zenratia
                 .RegisterInstance<ILocationController>(FindInScene<LocationController>())
                 .RegisterInstance(container)
                 .RegisterInstance(Resources.Load<QuestModelKeeper>("QuestSystem/QuestModelKeeper"))
-                .RegisterInstance<IQuestSystem>(FindInScene<QuestSystem>())
+                .RegisterInstance<IQuestSystem>(questSystem)
+                .RegisterInstance(questSystem)
+                .RegisterInstance(Resources.Load<LocationsConfig>("Config/Locations"))
+                .RegisterInstance(Resources.Load<QuestsRunOrderConfig>("Config/QuestsRunOrder"))
+                .RegisterInstance(Resources.Load<FreeGameConfig>("Config/FreeGame"))
+                .RegisterInstance(Resources.Load<PurchaseReward>("Config/PurchaseReward"))
+                .RegisterType<UserState>()
+                .RegisterType<GameController>()
+                .RegisterType<RewardController>()
+                .RegisterType<GradeController>()
+                .RegisterType<PurchaseManager>()
+                .RegisterType<DRARITEC.LabyrinthGenerator.LabyrinthGenerator>()
                 .RegisterType<GameSaveController>()
                 .RegisterType<ISaveSystem, GameSaveController>()
+                .RegisterType<ZenratiaStatisticsController>()
                 .RegisterType<IStatisticsController, ZenratiaStatisticsController>()
                 .RegisterType<IStateWrapper, ZenratiaStateWrapper>()
                 .RegisterType<IShowDialogWrapper, ZenratiaDialogWrapper>()
@@ -97,12 +113,12 @@ namespace DRARITEC.Zenratia
         }
 
         /// <summary>
-        /// Once the scene has woken, the saved game is loaded and the player's quests start.
+        /// Once the scene has woken, the game controller loads the saved game and the main menu opens;
+        /// a level's quest starts with the level.
         /// </summary>
         private void Start()
         {
-            var gameSave = _container.Resolve<GameSaveController>();
-            gameSave.Load(() => _container.Resolve<IQuestSystem>().StartPlayerQuests(null, gameSave.PlayerQuests));
+            _container.Resolve<GameController>().GoToMainMenu();
         }
 
         private T FindInScene<T>() where T : Component

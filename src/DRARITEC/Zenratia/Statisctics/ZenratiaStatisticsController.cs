@@ -25,5 +25,15 @@ namespace DRARITEC.Zenratia.Statisctics
             }
             Debug.Log("[Statistics] " + eventName);
         }
+
+        public void ReportLevelStart(int levelIndex)
+        {
+            ReportEvent(new List<string> { "Level", levelIndex.ToString(), "Start" }, false);
+        }
+
+        public void ReportLevelFinish(int levelIndex)
+        {
+            ReportEvent(new List<string> { "Level", levelIndex.ToString(), "Finish" }, false);
+        }
     }
 }

@@ -8,5 +8,7 @@ namespace DRARITEC.Zenratia.Core.Saves
         SettingsState,
         GameProgressState,
         PlayerQuests,
+        Wallet,
+        Equipment,
     }
 }
