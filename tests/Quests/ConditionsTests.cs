@@ -67,7 +67,10 @@ namespace Game.Tests.Quests
                     SceneManager.Register("MainScene", () => { });
                     Object.FindObjectOfType<ScenesSystemController>().ChangeScene(SceneId.MainScene).Subscribe();
                     break;
-                case "MapOpened": Container.Resolve<BaseUIController>().DoWindowAction(WindowAction.Open, WindowId.MapWindow); break;
+                case "MapOpened":
+                    Container.Resolve<BaseUIController>().DoWindowAction(WindowAction.Close, WindowId.MapWindow);
+                    Container.Resolve<BaseUIController>().DoWindowAction(WindowAction.Open, WindowId.MapWindow);
+                    break;
             }
         }
 
