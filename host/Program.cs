@@ -2,7 +2,7 @@
 // billing plugin stand-in listing the game's products, the validation server stand-in under the code's server
 // name; neither approves anything), loads the intro and runs frames near real time until the game idles (no
 // new log line for IdleSeconds), quits, or reaches the frame cap (the first argument), printing the log as it
-// goes.
+// goes; then it sends the application pause and prints the Java calls of the notification plugin.
 using System.Linq;
 using System.Threading;
 using DRARITEC.UI;
@@ -32,7 +32,7 @@ namespace Host
             {
                 // The scene's objects are made inactive and woken after the installer, which registers them.
                 var objects = new[] { "UI/UIController", "ScenesSystem/ScenesSystem", "Audio/SoundController", "EntitySystem/Location",
-                    "QuestSystem/QuestSystem", "UI/Dialog/DialogView" }
+                    "QuestSystem/QuestSystem", "UI/Dialog/DialogView", "Notifications/NotificationListener" }
                     .Select(InstantiateInactive).ToList();
                 new GameObject("SceneInstaller").AddComponent<GameSceneInstaller>();
                 objects.ForEach(o => o.SetActive(true));
@@ -60,6 +60,12 @@ namespace Host
                     lastNews = Time.time;
                 }
             }
+            // The OS sends the game to the background and back; the notification plugin shows what it was asked.
+            var calls = AndroidJavaObject.Calls.Count;
+            EngineDriver.SendApplicationPause(true);
+            EngineDriver.SendApplicationPause(false);
+            foreach (var call in AndroidJavaObject.Calls.Skip(calls))
+                Debug.Log("Java " + call.Method + "(" + string.Join(", ", call.Args) + ")");
             Debug.Log("Ran " + Time.frameCount + " frames, game time " + Time.time.ToString("F2") + " s");
         }
 

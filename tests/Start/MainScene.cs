@@ -11,7 +11,7 @@ namespace Game.Tests.Start
         public static void Build()
         {
             var objects = new[] { "UI/UIController", "ScenesSystem/ScenesSystem", "Audio/SoundController", "EntitySystem/Location",
-                    "QuestSystem/QuestSystem", "UI/Dialog/DialogView" }
+                    "QuestSystem/QuestSystem", "UI/Dialog/DialogView", "Notifications/NotificationListener" }
                 .Select(path =>
                 {
                     var prefab = Resources.Load<GameObject>(path);
