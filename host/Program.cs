@@ -2,15 +2,19 @@
 // billing plugin stand-in listing the game's products, the validation server stand-in under the code's server
 // name; neither approves anything), loads the intro and runs frames near real time until the game idles (no
 // new log line for IdleSeconds), quits, or reaches the frame cap (the first argument), printing the log as it
-// goes.
+// goes. Two seconds after the map shows, the player taps the location in the middle of the screen; at the end
+// the host prints the dialog line on screen.
 using System.Linq;
 using System.Threading;
 using DRARITEC.UI;
 using DRARITEC.Zenratia;
 using DRARITEC.Zenratia.Purchasing;
+using DRARITEC.Zenratia.UI;
+using DRARITEC.Zenratia.UI.Dialog;
 using GooglePlayBilling;
 using PurchaseValidationServer;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 
 namespace Host
@@ -40,11 +44,21 @@ namespace Host
             // The lightmaps scenes hold only baked lighting.
             SceneManager.Register("LightmapsTown", () => { });
             SceneManager.Register("LightmapsIndustrial", () => { });
+            var tapAt = float.PositiveInfinity;
+            var mapShown = false;
             SceneManager.sceneLoaded += (scene, mode) =>
             {
                 Debug.Log("Scene " + scene.name + " loaded");
                 if (scene.name == "MainScene")
-                    Object.FindObjectOfType<BaseUIController>().WindowOpened += w => Debug.Log("Window " + w.WindowId + " opened");
+                    Object.FindObjectOfType<BaseUIController>().WindowOpened += w =>
+                    {
+                        Debug.Log("Window " + w.WindowId + " opened");
+                        if (w is MapWindow && !mapShown)
+                        {
+                            mapShown = true;
+                            tapAt = Time.time + 2f;
+                        }
+                    };
             };
             SceneManager.LoadScene("Intro");
 
@@ -53,6 +67,11 @@ namespace Host
             while (!EngineDriver.QuitRequested && Time.frameCount < frameCap && Time.time - lastNews < IdleSeconds)
             {
                 EngineDriver.Step(FrameTime);
+                if (Time.time >= tapAt)
+                {
+                    tapAt = float.PositiveInfinity;
+                    Tap(Object.FindObjectOfType<CarouselInteractionArea>(), new Vector2(Screen.width / 2f, Screen.height / 2f));
+                }
                 Thread.Sleep((int)(FrameTime * 1000));
                 if (EngineDriver.Log.Count != logged)
                 {
@@ -60,7 +79,20 @@ namespace Host
                     lastNews = Time.time;
                 }
             }
+            var line = Object.FindObjectOfType<DialogView>()?.CurrentDialogButton;
+            if (line != null)
+                Debug.Log("On screen, " + line.name + " bubble: " + line.Text.text);
             Debug.Log("Ran " + Time.frameCount + " frames, game time " + Time.time.ToString("F2") + " s");
+        }
+
+        /// <summary>The player's tap, as the event system hands it to the object under the finger.</summary>
+        private static void Tap(CarouselInteractionArea area, Vector2 position)
+        {
+            Debug.Log("Player taps the map at " + position);
+            var tap = new PointerEventData { position = position };
+            area.OnPointerDown(tap);
+            area.OnPointerUp(tap);
+            area.OnPointerClick(tap);
         }
 
         private static GameObject InstantiateInactive(string prefabPath)

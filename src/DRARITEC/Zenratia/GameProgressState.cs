@@ -7,7 +7,7 @@ namespace DRARITEC.Zenratia
 {
     /// <summary>
     /// The player's way through the game: the level being played, the quests completed, the free games
-    /// won and the full version. Revert returns to the last Commit.
+    /// won, the full version and the grade levels. Revert returns to the last Commit.
     /// </summary>
     public class GameProgressState
     {
@@ -20,6 +20,7 @@ namespace DRARITEC.Zenratia
         public bool IsFullVersionPurchased { get; set; }
         public List<QuestIDs> CompletedQuests { get; set; } = new List<QuestIDs>();
         public List<TriesData> Tries { get; set; } = new List<TriesData>();
+        public Dictionary<EntityIDs, int> GradeLevels { get; set; } = new Dictionary<EntityIDs, int>();
 
         public void Commit()
         {

@@ -1,6 +1,8 @@
 using System.Linq;
 using Assets.Plugins.DRARITEC.EntitySystem;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.ScriptableObjects;
+using DRARITEC.CurrencySystem;
 using DRARITEC.Audio;
 using DRARITEC.EntitySystem.Controllers;
 using DRARITEC.NodeQuestSystem;
@@ -61,10 +63,12 @@ namespace DRARITEC.Zenratia
                 .RegisterInstance(Resources.Load<QuestsRunOrderConfig>("Config/QuestsRunOrder"))
                 .RegisterInstance(Resources.Load<FreeGameConfig>("Config/FreeGame"))
                 .RegisterInstance(Resources.Load<PurchaseReward>("Config/PurchaseReward"))
+                .RegisterInstance(Resources.Load<CurrencyModelKeeper>("CurrencySystem/CurrencyModelKeeper"))
                 .RegisterType<UserState>()
                 .RegisterType<GameController>()
                 .RegisterType<RewardController>()
                 .RegisterType<GradeController>()
+                .RegisterType<ExpirablesFactory>()
                 .RegisterType<PurchaseManager>()
                 .RegisterType<DRARITEC.LabyrinthGenerator.LabyrinthGenerator>()
                 .RegisterType<GameSaveController>()

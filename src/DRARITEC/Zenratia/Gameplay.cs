@@ -1,5 +1,6 @@
 using DRARITEC.EntitySystem;
 using DRARITEC.EntitySystem.Controllers;
+using DRARITEC.Zenratia.ScriptableObjects;
 using UnityEngine;
 
 namespace DRARITEC.Zenratia
@@ -17,6 +18,15 @@ namespace DRARITEC.Zenratia
         public Hero Hero
         {
             get { return _hero; }
+        }
+
+        /// <summary>
+        /// The hero casts the ability: it lasts on the hero as a buff until it expires.
+        /// </summary>
+        public void StartAbility(AbilityPOCO ability)
+        {
+            ability.Owner = _hero.CharacterModel;
+            _hero.CharacterModel.AddBuff(ability);
         }
     }
 }

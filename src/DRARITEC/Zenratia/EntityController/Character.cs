@@ -1,17 +1,22 @@
 using Assets.Plugins.DRARITEC.EntitySystem;
-using DRARITEC.EntitySystem.Controllers;
+using DRARITEC.Zenratia.ScriptableObjects;
 using UnityEngine;
 
 namespace DRARITEC.Zenratia.EntityController
 {
     /// <summary>
     /// A character on the location. Sent to a point, it walks there at its speed (or is put there at
-    /// once) and reports the destination reached when it is within delta of it.
+    /// once) and reports the destination reached when it is within delta of it. Its model follows its position.
     /// </summary>
-    public class Character : BaseEntityController, ICharController
+    public class Character : Entity, ICharController
     {
         [SerializeField]
         private float _speed = 3.5f;
+
+        [SerializeField]
+        private CharacterModel _characterModel = new CharacterModel();
+
+        public CharacterModel CharacterModel => _characterModel;
 
         private Vector3? _destination;
         private float _delta;
@@ -28,6 +33,7 @@ namespace DRARITEC.Zenratia.EntityController
 
         private void Update()
         {
+            _characterModel.Position = transform.position;
             if (_destination == null)
             {
                 return;

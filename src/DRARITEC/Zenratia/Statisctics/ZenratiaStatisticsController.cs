@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DRARITEC.EntitySystem;
 using DRARITEC.NodeQuestSystem;
 using UnityEngine;
 
@@ -34,6 +35,11 @@ namespace DRARITEC.Zenratia.Statisctics
         public void ReportLevelFinish(int levelIndex)
         {
             ReportEvent(new List<string> { "Level", levelIndex.ToString(), "Finish" }, false);
+        }
+
+        public void ReportMoneySpendForUpgrade(EntityIDs entityId, int gradeLevel)
+        {
+            ReportEvent(new List<string> { "Upgrade", entityId.ToString(), gradeLevel.ToString() }, false);
         }
     }
 }

@@ -6,6 +6,7 @@ using DRARITEC.Zenratia.ScriptableObjects;
 using FluffyUnderware.DevTools.Extensions;
 using UniRx;
 using UnityDI;
+using UnityDI.SceneObjectBinding;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -104,11 +105,12 @@ namespace DRARITEC.Zenratia.UI
                 // Only the most recent tween is tracked here; SetPause affects that one, while
                 // older overlapping ones keep running.
                 _currentTweener = _slider.DOValue(0f, duration).SetEase(Ease.Linear);
+                var tweener = _currentTweener;
                 _currentTweener.OnComplete(() =>
                 {
                     _cooldownAbilityStack--;
                     _ability.Cooldown = _initialCooldown;
-                    _tweeners.Remove(_currentTweener);
+                    _tweeners.Remove(tweener);
                 });
                 _tweeners.Add(_currentTweener);
             });
@@ -123,8 +125,8 @@ namespace DRARITEC.Zenratia.UI
         public void ResetCooldown()
         {
             // Completing each tween runs its OnComplete, which decrements the stack and removes
-            // from the list; the stack is forced to zero afterwards anyway.
-            _tweeners.ForEach(t=>t.Complete());
+            // from the list, so a copy is walked; the stack is forced to zero afterwards anyway.
+            _tweeners.ToArray().ForEach(t=>t.Complete());
             _tweeners.Clear();
             _slider.value = 0f;
             _cooldownAbilityStack = 0;

@@ -18,8 +18,8 @@ namespace DRARITEC.Zenratia.UI.Dialog
 
         public void OnClick(Action<AnimatedButton> callback)
         {
-            // Each call adds another listener. Calling it repeatedly makes one click invoke the
-            // callback several times.
+            // Each call replaces the earlier listeners, so one click invokes the callback once.
+            Button.onClick.RemoveAllListeners();
             Button.onClick.AddListener(() => callback?.Invoke(this));
         }
 

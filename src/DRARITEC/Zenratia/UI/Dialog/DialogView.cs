@@ -18,7 +18,7 @@ namespace DRARITEC.Zenratia.UI.Dialog
     /// when the line has them. DialogEnd fires with the chosen answer's index, or an empty string
     /// if there was none.
     /// </summary>
-    public class DialogView : SceneObject, IDialogView
+    public class DialogView : SceneObject, IDialogView, IWindowComponent
     {
         private const string PlayerKey = "Player"; 
 
@@ -59,8 +59,7 @@ namespace DRARITEC.Zenratia.UI.Dialog
         }
 
         /// <summary>
-        /// This runs on every ShowDialog, and OnClick adds listeners without removing the old ones.
-        /// After several lines, a single click starts several click coroutines.
+        /// This runs on every ShowDialog; OnClick replaces the buttons' earlier listeners.
         /// </summary>
         private void SetupButtons()
         {
@@ -114,9 +113,8 @@ namespace DRARITEC.Zenratia.UI.Dialog
 
         public void ShowDialog(bool isImmidiate, DialogData currentDialog)
         {
-            // This throws only when both lists are not of size 2. If just one list has a different
-            // count, it passes.
-            if (_answerButtons.Count != 2 && _dialogButtons.Count != 2)
+            // Either list not of size 2 throws.
+            if (_answerButtons.Count != 2 || _dialogButtons.Count != 2)
             {
                 throw new Exception("[DialogView] Buttons count must be 2");
             }

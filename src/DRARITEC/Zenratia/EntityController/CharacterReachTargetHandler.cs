@@ -1,0 +1,4 @@
+namespace DRARITEC.Zenratia.EntityController
+{
+    public delegate void CharacterReachTargetHandler(Character reporter, Entity target);
+}

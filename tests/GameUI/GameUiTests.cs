@@ -1,0 +1,204 @@
+using System.Linq;
+using DRARITEC.EntitySystem;
+using DRARITEC.NodeQuestSystem.Quests;
+using DRARITEC.UI;
+using DRARITEC.Zenratia;
+using DRARITEC.Zenratia.EntityController;
+using DRARITEC.Zenratia.Quests;
+using DRARITEC.Zenratia.ScriptableObjects;
+using DRARITEC.Zenratia.UI;
+using Game.Tests.Game;
+using Sidema.CarouselPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests.GameUI
+{
+    /// <summary>A new game: the tutorial is the current quest, on the Tutorial location.</summary>
+    public class GameUiTests : GameTest
+    {
+        public GameUiTests() : base(null)
+        {
+        }
+
+        private AbilityButton StartLevelAndFindAbility()
+        {
+            Game.StartLevel(EntityIDs.Tutorial);
+            Run(() => Game.Gameplay != null);
+            return Ui.GetOpenedWindow<GameHudWindow>().GetComponentInChildren<AbilityButton>();
+        }
+
+        [Fact]
+        public void AbilityButtonCastsOnTheHeroThenCoolsDownWithPauseAndReset()
+        {
+            var button = StartLevelAndFindAbility();
+            var slider = button.transform.Find("Cooldown").GetComponent<Slider>();
+            var buffs = 0;
+            Game.Gameplay.Hero.CharacterModel.BuffAdded += b => buffs++;
+
+            Click(button.transform.parent, "Ability");
+            Click(button.transform.parent, "Ability");
+            EngineDriver.Run(31, 1f / 10f);
+            var afterThreeSeconds = slider.value;
+            button.SetPause(true);
+            EngineDriver.Run(20, 1f / 10f);
+            var paused = slider.value;
+            button.SetPause(false);
+            button.ResetCooldown();
+
+            Assert.Equal(1, buffs);
+            Assert.Same(Game.Gameplay.Hero.CharacterModel, button.Ability.Owner);
+            Assert.Same(Game, button.Ability.GameController);
+            Assert.Equal(0.7f, afterThreeSeconds, 1);
+            Assert.Equal(afterThreeSeconds, paused);
+            Assert.Equal(0f, slider.value);
+            Assert.True(button.CanApplyAbility);
+        }
+
+        [Fact]
+        public void TaskListShowsEachTabsQuestsAndStartsTheChosenOneOnItsLocation()
+        {
+            var window = Object.Instantiate(Resources.Load<TasksWindow>("UI/TasksWindow"), Ui.transform);
+            window.Open();
+            var daily = window.GetComponentsInChildren<Task>().Length;
+            window.transform.Find("Quest").GetComponent<Toggle>().isOn = true;
+            window.SelectTypeQuest();
+            EngineDriver.Step();
+            var storyline = window.GetComponentInChildren<Task>().transform.Find("Reward").GetComponent<Text>().text;
+            window.transform.Find("Achiv").GetComponent<Toggle>().isOn = true;
+            window.SelectTypeAchiv();
+            EngineDriver.Step();
+            var task = window.GetComponentsInChildren<Task>().Single();
+
+            task.StartQuest();
+            EngineDriver.Step();
+
+            Assert.Equal(new object[] { 0, "50" }, new object[] { daily, storyline });
+            Assert.Equal("5", task.transform.Find("Reward").GetComponent<Text>().text);
+            Assert.Equal("Hold the town three times", task.transform.Find("Description").GetComponent<Text>().text);
+            Assert.False(task.transform.Find("Start").GetComponent<Button>().interactable);
+            Assert.Equal(EntityIDs.Town, UserState.CurrentLocationType);
+            Assert.Single(UserState.PlayerQuests, q => q.QuestId == QuestIDs.QUEST3);
+            Assert.True(Container.Resolve<ZenratiaQuestSystem>().Quests.Single(q => q.QuestData.QuestId == QuestIDs.QUEST3).IsCurrentlyRunning);
+            Assert.Null(Ui.GetOpenedWindow<MapWindow>());
+        }
+
+        [Fact]
+        public void WeaponGradesPopupUpgradesFromTheWalletAndAlertsWithoutMoney()
+        {
+            var grades = Resources.Load<WeaponGradeInfo>("Weapons/ArtemWeaponGrades");
+            Container.BuildUp(grades);
+            var weapon = new GameObject("Weapon").AddComponent<Weapon>();
+            weapon.WeaponSettings = Resources.Load<WeaponSettings>("Weapons/ArtemWeapon");
+            var popup = Object.Instantiate(Resources.Load<WeaponGradesPopup>("UI/WeaponGradesPopup"), Ui.transform);
+            popup.Open();
+            popup.Init(weapon, grades, null);
+            string Text(string name) => popup.transform.Find(name).GetComponent<Text>().text;
+
+            Click(popup.BottomPanelView.transform, "UpgradeInactive");
+            var alert = Ui.GetOpenedWindow<MessagePopup>().GetComponentInChildren<Text>().text;
+            var first = new[] { Text("CurrentLevel"), Text("NextLevel"), Text("MaxLevel"), Text("Damage"), Text("EffectDamage"), Text("Duration"), Text("Element"), Text("PriceCoins") };
+            UserState.Wallet.AddCoins(400);
+            UserState.Wallet.AddOre(30);
+            popup.Init(weapon, grades, null);
+            Click(popup.BottomPanelView.transform, "Upgrade");
+            Click(popup.BottomPanelView.transform, "Upgrade");
+
+            Assert.Equal("Not enough money", alert);
+            Assert.Equal(new[] { "1", "2", "(3 max)", "<color=#FFFFFFFF>10</color><color=#00FF00FF>+5</color>",
+                "<color=#FFFFFFFF>12</color><color=#00FF00FF>+3</color>", "<color=#FFFFFFFF>3</color><color=#00FF00FF>+1</color>", "Fire", "100" }, first);
+            Assert.Equal(new[] { 50, 5 }, new[] { UserState.Wallet.Money.Coins, UserState.Wallet.Money.Ore });
+            Assert.Equal(2, Container.Resolve<GradeController>().GetGradeLevel(EntityIDs.Artem));
+            Assert.Equal(new[] { "22", "20", "5", "3" }, new[] { Text("Damage"), Text("EffectDamage"), Text("Duration"), Text("Full") });
+            Assert.False(popup.BottomPanelView.activeSelf);
+            Assert.Equal(new[] { "[Statistics] Upgrade_Artem_1", "[Statistics] Upgrade_Artem_2" },
+                EngineDriver.Log.Select(l => l.Value).Where(m => m.StartsWith("[Statistics] Upgrade")));
+        }
+
+        [Fact]
+        public void ReactionBuffAssetGivesAFreshBuffOnEachRead()
+        {
+            var grades = Resources.Load<WeaponGradeInfo>("Weapons/ArtemWeaponGrades");
+            Container.BuildUp(grades);
+            var buff = grades.CurrentGradeTyped.Buff;
+
+            var poco = buff.Poco;
+
+            Assert.IsType<AbilityApplyReactionPOCO>(poco);
+            Assert.NotSame(poco, buff.Poco);
+            Assert.Equal(new[] { 3f, -12.7f }, new[] { poco.StartDurationValue, poco.BuffedData.Hp });
+        }
+
+        [Fact]
+        public void OverlappingCooldownsAllEndOnAReset()
+        {
+            var button = StartLevelAndFindAbility();
+
+            button.CooldownStart(1f);
+            button.CooldownStart(3f);
+            EngineDriver.Run(15, 1f / 10f);
+            button.ResetCooldown();
+            EngineDriver.Run(20, 1f / 10f);
+
+            Assert.True(button.CanApplyAbility);
+            Assert.Equal(0f, button.transform.Find("Cooldown").GetComponent<Slider>().value);
+        }
+    }
+
+    /// <summary>The first fight is the current quest, on the Town; the map's carousel turns to its locations.</summary>
+    public class MapCarouselTests : GameTest
+    {
+        public MapCarouselTests() : base("{\"CurrentSceneQuestId\": \"QUEST2\"}")
+        {
+            EngineDriver.Step();
+        }
+
+        private CarouselInteractionArea Area => Ui.GetOpenedWindow<MapWindow>().GetComponentInChildren<CarouselInteractionArea>();
+
+        private void Tap(float x)
+        {
+            var tap = new PointerEventData { position = new Vector2(x, Screen.height / 2f) };
+            Area.OnPointerDown(tap);
+            Area.OnPointerUp(tap);
+            Area.OnPointerClick(tap);
+        }
+
+        [Fact]
+        public void DraggedTheCarouselSnapsToALocationWhoseTapStartsItsLevel()
+        {
+            var carousel = Area.Carousel;
+            var ups = 0;
+            Area.EventPointerUp += () => ups++;
+
+            Area.OnPointerDown(new PointerEventData { position = new Vector2(900, 360) });
+            Input.mousePosition = new Vector3(340, 360);
+            Area.OnDrag(new PointerEventData { position = Input.mousePosition, dragging = true });
+            var dragged = carousel.currentRotation;
+            Area.OnPointerUp(new PointerEventData { position = Input.mousePosition, dragging = true });
+            Area.OnPointerClick(new PointerEventData { position = Input.mousePosition, dragging = true });
+            var snapped = carousel.currentRotation;
+            Tap(Screen.width / 2f);
+            Run(() => Game.Gameplay != null);
+
+            Assert.Equal(new[] { 140f, 120f }, new[] { dragged, snapped });
+            Assert.Equal(2, ups);
+            Assert.Equal(EntityIDs.Town, Game.Gameplay.LocationId);
+        }
+
+        [Fact]
+        public void ALocationAheadOfTheCurrentQuestOrPastTheFreeGameUnpaidDoesNotStart()
+        {
+            Area.Carousel.SetSelection(2);
+            Tap(Screen.width / 2f);
+            UserState.GameProgressState.CurrentSceneQuestId = QuestIDs.QUEST62;
+            UserState.GameProgressState.CurrentLocationType = EntityIDs.Industrial;
+            Tap(Screen.width / 2f);
+            EngineDriver.Run(30);
+
+            Assert.Null(Game.Gameplay);
+            Assert.Null(Ui.GetOpenedWindow(WindowId.Fader));
+        }
+    }
+}
