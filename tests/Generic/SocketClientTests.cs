@@ -1,6 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
-using System.Threading.Tasks;
+using System.Threading;
 using DRARITEC.NetLog;
 using Xunit;
 
@@ -14,11 +14,19 @@ namespace Game.Tests.Generic
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            var echo = Task.Run(() =>
+            // Connect gives the connection one second; the process's first async connect sets up the
+            // socket engine first, so that is done here without a limit.
+            using (var warm = new TcpClient())
+            {
+                warm.ConnectAsync(IPAddress.Loopback, port).Wait();
+                listener.AcceptTcpClient().Dispose();
+            }
+            var echo = new Thread(() =>
             {
                 using (var peer = listener.AcceptTcpClient())
                     peer.GetStream().CopyTo(peer.GetStream());
             });
+            echo.Start();
             try
             {
                 using (var client = new SocketClient("127.0.0.1", port))
@@ -32,7 +40,7 @@ namespace Game.Tests.Generic
                     Assert.Equal("log line", client.ReadString());
                     Assert.Equal(7, client.ReadByte());
                 }
-                Assert.True(echo.Wait(5000));
+                Assert.True(echo.Join(5000));
             }
             finally
             {
