@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,17 @@ namespace Game.Tests
         {
             EngineDriver.EchoLog = false;
             EngineDriver.Reset();
+        }
+
+        /// <summary>Runs frames in step with the clock, so the requests to the local server get their time.</summary>
+        protected static void RunUntil(Func<bool> done)
+        {
+            for (var i = 0; i < 2000 && !done(); i++)
+            {
+                EngineDriver.Step(0.005f);
+                Thread.Sleep(1);
+            }
+            Assert.True(done());
         }
 
         public virtual void Dispose()

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using DRARITEC.EntitySystem;
 using DRARITEC.NodeQuestSystem.Quests;
 using DRARITEC.Purchasing;
@@ -60,11 +59,7 @@ namespace Game.Tests.Game
             BillingPlugin.ApprovePurchase(PurchaseManager.FullVersionProductId, "token-1");
             server.MarkValid("token-1");
             IAPManager.Instance.LaunchPurchase(IAPManager.Instance.GetProducts().Single());
-            for (var i = 0; i < 2000 && IAPManager.Instance.PurchaseInProgress; i++)
-            {
-                EngineDriver.Step(0.005f);
-                Thread.Sleep(1);
-            }
+            RunUntil(() => !IAPManager.Instance.PurchaseInProgress);
             Environment.SetEnvironmentVariable(WWW.HostsSetting, null);
 
             Game.UpdatePurchaseInformation();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using DRARITEC.Purchasing;
 using GooglePlayBilling;
 using PurchaseValidationServer;
@@ -57,17 +56,6 @@ namespace Game.Tests.Purchasing
             Server.MarkValid(token);
             Iap.LaunchPurchase(Product(id));
             RunUntil(() => !Iap.PurchaseInProgress);
-        }
-
-        /// <summary>Runs frames in step with the clock, so the requests to the local server get their time.</summary>
-        protected static void RunUntil(Func<bool> done)
-        {
-            for (var i = 0; i < 2000 && !done(); i++)
-            {
-                EngineDriver.Step(0.005f);
-                Thread.Sleep(1);
-            }
-            Assert.True(done());
         }
 
         public override void Dispose()
