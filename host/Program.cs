@@ -2,9 +2,9 @@
 // billing plugin stand-in listing the game's products, the validation server stand-in under the code's server
 // name; neither approves anything), loads the intro and runs frames near real time until the game idles (no
 // new log line for IdleSeconds), quits, or reaches the frame cap (the first argument), printing the log as it
-// goes. Two seconds after the map shows, the player taps the location in the middle of the screen; at the end
-// the host prints the dialog line on screen, then sends the application pause and prints the Java calls of the
-// notification plugin.
+// goes. Two seconds after the map shows, the player taps the location in the middle of the screen; a second
+// after the dialog's answers can be pressed, the player presses the first ("Yes"). At the end the host prints
+// the wallet, then sends the application pause and prints the Java calls of the notification plugin.
 using System.Linq;
 using System.Threading;
 using DRARITEC.UI;
@@ -14,6 +14,7 @@ using DRARITEC.Zenratia.UI;
 using DRARITEC.Zenratia.UI.Dialog;
 using GooglePlayBilling;
 using PurchaseValidationServer;
+using UnityDI.SceneObjectBinding;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -47,6 +48,8 @@ namespace Host
             SceneManager.Register("LightmapsIndustrial", () => { });
             var tapAt = float.PositiveInfinity;
             var mapShown = false;
+            var pressAt = float.PositiveInfinity;
+            DialogView dialog = null;
             SceneManager.sceneLoaded += (scene, mode) =>
             {
                 Debug.Log("Scene " + scene.name + " loaded");
@@ -72,6 +75,19 @@ namespace Host
                 {
                     tapAt = float.PositiveInfinity;
                     Tap(Object.FindObjectOfType<CarouselInteractionArea>(), new Vector2(Screen.width / 2f, Screen.height / 2f));
+                    dialog = Object.FindObjectOfType<DialogView>();
+                }
+                var yes = dialog?.AnswerButtons[0];
+                if (yes != null && yes.gameObject.activeInHierarchy && yes.Button.interactable && float.IsPositiveInfinity(pressAt))
+                {
+                    Debug.Log("On screen, " + dialog.CurrentDialogButton.name + " bubble: " + dialog.CurrentDialogButton.Text.text);
+                    pressAt = Time.time + 1f;
+                }
+                if (Time.time >= pressAt)
+                {
+                    pressAt = float.NaN;
+                    Debug.Log("Player presses the answer " + yes.Text.text);
+                    yes.Button.onClick.Invoke();
                 }
                 Thread.Sleep((int)(FrameTime * 1000));
                 if (EngineDriver.Log.Count != logged)
@@ -80,9 +96,8 @@ namespace Host
                     lastNews = Time.time;
                 }
             }
-            var line = Object.FindObjectOfType<DialogView>()?.CurrentDialogButton;
-            if (line != null)
-                Debug.Log("On screen, " + line.name + " bubble: " + line.Text.text);
+            var wallet = ((UnityDI.Container)SceneObject.Builder).Resolve<UserState>().Wallet.Money;
+            Debug.Log("Wallet: " + wallet.Coins + " coins, " + wallet.Ore + " ore");
             // The OS sends the game to the background and back; the notification plugin shows what it was asked.
             var calls = AndroidJavaObject.Calls.Count;
             EngineDriver.SendApplicationPause(true);

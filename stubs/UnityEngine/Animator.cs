@@ -21,6 +21,18 @@ namespace UnityEngine
             public bool loop;
             public int layer;
             public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+            public List<Event> events = new List<Event>();
+        }
+
+        /// <summary>An animation event of the state's clip, as Unity's AnimationEvent.</summary>
+        [Serializable]
+        public class Event
+        {
+            public string functionName;
+            public float time;
+            public int intParameter;
+            public float floatParameter;
+            public string stringParameter;
         }
 
         [Serializable]
@@ -139,10 +151,10 @@ namespace UnityEngine
                 var run = Layer(i);
                 if (run.Current == null)
                     continue;
-                run.Time += dt / run.Current.length;
+                Fire(run.Current, run.Time, run.Time += dt / run.Current.length);
                 if (run.Next != null)
                 {
-                    run.NextTime += dt / run.Next.length;
+                    Fire(run.Next, run.NextTime, run.NextTime += dt / run.Next.length);
                     run.Blend += dt;
                     if (run.Blend >= run.Active.duration)
                         Finish(run, i);
@@ -175,6 +187,23 @@ namespace UnityEngine
             if (t.condition.StartsWith("!"))
                 return !GetBool(t.condition.Substring(1));
             return _triggers.Contains(StringToHash(t.condition)) || GetBool(t.condition);
+        }
+
+        /// <summary>Sends the events whose time lies in (from, to], both normalized times of the state.</summary>
+        private void Fire(State state, float from, float to)
+        {
+            foreach (var e in state.events.Where(e => e.time > from * state.length && e.time <= to * state.length).ToList())
+            {
+                foreach (var receiver in gameObject.GetComponents<MonoBehaviour>())
+                {
+                    var type = EngineDriver.FindMethods(receiver.GetType(), e.functionName)
+                        .SelectMany(m => m.GetParameters()).Select(p => p.ParameterType).FirstOrDefault();
+                    EngineDriver.SendMessageTo(receiver, e.functionName, type == null ? null
+                        : type == typeof(float) ? e.floatParameter
+                        : type == typeof(string) ? e.stringParameter
+                        : type.IsEnum ? Enum.ToObject(type, e.intParameter) : (object)e.intParameter);
+                }
+            }
         }
 
         private void Finish(LayerRun run, int layer)

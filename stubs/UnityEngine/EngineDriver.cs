@@ -392,7 +392,7 @@ namespace UnityEngine
             return method.Invoke(target, method.GetParameters().Length == 0 ? new object[0] : new[] { value });
         }
 
-        private static MethodInfo[] FindMethods(Type type, string name)
+        internal static MethodInfo[] FindMethods(Type type, string name)
         {
             var key = type.FullName + "::" + name;
             lock (_methods)

@@ -7,7 +7,6 @@ using DRARITEC.Zenratia.UI.Dialog;
 using Game.Tests.Quests;
 using UnityEngine;
 using Xunit;
-using AnimationEvent = DRARITEC.Zenratia.UI.Dialog.AnimationEvent;
 
 namespace Game.Tests.GameUI
 {
@@ -16,7 +15,7 @@ namespace Game.Tests.GameUI
         private static DialogData Line => new DialogData { LocalizationKey = "QUEST1_Dialog_Intro", Btns = new List<string>() };
 
         [Fact]
-        public void TheQuestsDialogShowsItsAnswersOnceItsBubbleIsShown()
+        public void TheQuestsDialogIsAnsweredThroughItsBubblesAnimationsAndTheQuestTakesThatBranch()
         {
             var ends = new List<string>();
             DialogView.DialogEnd += ends.Add;
@@ -26,17 +25,16 @@ namespace Game.Tests.GameUI
             EngineDriver.Step();
             var answersBeforeShown = DialogView.AnswerButtons[0].gameObject.activeSelf;
 
-            bubble.ReportFromAnimation(AnimationEvent.ShowEnd);
-            EngineDriver.Step();
+            Answer(1);
+            EngineDriver.RunUntil(() => Logged("Simple Action"));
 
             Assert.Same(DialogView.DialogButtons[0], bubble);
-            Assert.True(bubble.gameObject.activeSelf);
             Assert.False(answersBeforeShown);
             Assert.Equal(new[] { "Yes", "Not yet" }, DialogView.AnswerButtons.ConvertAll(b => b.Text.text));
-            Assert.True(DialogView.AnswerButtons.TrueForAll(b => b.gameObject.activeSelf && !b.Button.interactable));
-            Answer(1);
             Assert.Equal(new[] { "1" }, ends);
             Assert.False(bubble.gameObject.activeSelf);
+            Assert.True(Logged("Simple Action"));
+            Assert.False(Logged("Reward Action"));
         }
 
         [Fact]
@@ -47,13 +45,10 @@ namespace Game.Tests.GameUI
             Container.Resolve<IShowDialogWrapper>().ShowDialogs(new List<DialogData> { Line, Line, Line }, QuestIDs.QUEST1);
             for (var click = 0; click < 2; click++)
             {
-                DialogView.CurrentDialogButton.ReportFromAnimation(AnimationEvent.ShowEnd);
-                EngineDriver.Step();
+                EngineDriver.RunUntil(() => DialogView.CurrentDialogButton?.Button.interactable == true);
                 var bubble = DialogView.CurrentDialogButton;
                 bubble.Button.onClick.Invoke();
-                EngineDriver.Step();
-                bubble.ReportFromAnimation(AnimationEvent.HideEnd);
-                EngineDriver.Step();
+                EngineDriver.RunUntil(() => !bubble.gameObject.activeSelf);
             }
             DialogView.DialogButtons.RemoveAt(1);
 

@@ -7,7 +7,7 @@ using Game.Tests.Start;
 using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
-using AnimationEvent = DRARITEC.Zenratia.UI.Dialog.AnimationEvent;
+using Xunit;
 
 namespace Game.Tests.Quests
 {
@@ -35,20 +35,13 @@ namespace Game.Tests.Quests
 
         protected bool Logged(string message) => EngineDriver.Log.Any(l => l.Value == message);
 
-        /// <summary>Answers the dialog on screen; the bubbles' animations end as their clips would.</summary>
+        /// <summary>Presses an answer of the dialog on screen once it can be pressed, and runs until the dialog ends; the bubbles' clips send their events.</summary>
         protected void Answer(int index)
         {
-            var speaker = DialogView.CurrentDialogButton;
-            speaker.ReportFromAnimation(AnimationEvent.ShowEnd);
-            EngineDriver.Step();
-            DialogView.AnswerButtons.ForEach(b => b.ReportFromAnimation(AnimationEvent.ShowEnd));
-            EngineDriver.Step();
-            DialogView.AnswerButtons[index].Button.onClick.Invoke();
-            EngineDriver.Step();
-            DialogView.AnswerButtons.ForEach(b => b.ReportFromAnimation(AnimationEvent.HideEnd));
-            EngineDriver.Step();
-            speaker.ReportFromAnimation(AnimationEvent.HideEnd);
-            EngineDriver.Step();
+            var answer = DialogView.AnswerButtons[index];
+            Assert.True(EngineDriver.RunUntil(() => answer.gameObject.activeInHierarchy && answer.Button.interactable));
+            answer.Button.onClick.Invoke();
+            EngineDriver.RunUntil(() => DialogView.CurrentDialogButton == null);
         }
     }
 }
