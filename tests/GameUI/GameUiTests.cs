@@ -1,6 +1,7 @@
 using System.Linq;
 using DRARITEC.EntitySystem;
 using DRARITEC.NodeQuestSystem.Quests;
+using DRARITEC.NodeQuestSystem.Quests.Model;
 using DRARITEC.UI;
 using DRARITEC.Zenratia;
 using DRARITEC.Zenratia.EntityController;
@@ -58,42 +59,13 @@ namespace Game.Tests.GameUI
         }
 
         [Fact]
-        public void TaskListShowsEachTabsQuestsAndStartsTheChosenOneOnItsLocation()
-        {
-            var window = Object.Instantiate(Resources.Load<TasksWindow>("UI/TasksWindow"), Ui.transform);
-            window.Open();
-            var daily = window.GetComponentsInChildren<Task>().Length;
-            window.transform.Find("Quest").GetComponent<Toggle>().isOn = true;
-            window.SelectTypeQuest();
-            EngineDriver.Step();
-            var storyline = window.GetComponentInChildren<Task>().transform.Find("Reward").GetComponent<Text>().text;
-            window.transform.Find("Achiv").GetComponent<Toggle>().isOn = true;
-            window.SelectTypeAchiv();
-            EngineDriver.Step();
-            var task = window.GetComponentsInChildren<Task>().Single();
-
-            task.StartQuest();
-            EngineDriver.Step();
-
-            Assert.Equal(new object[] { 0, "50" }, new object[] { daily, storyline });
-            Assert.Equal("5", task.transform.Find("Reward").GetComponent<Text>().text);
-            Assert.Equal("Hold the town three times", task.transform.Find("Description").GetComponent<Text>().text);
-            Assert.False(task.transform.Find("Start").GetComponent<Button>().interactable);
-            Assert.Equal(EntityIDs.Town, UserState.CurrentLocationType);
-            Assert.Single(UserState.PlayerQuests, q => q.QuestId == QuestIDs.QUEST3);
-            Assert.True(Container.Resolve<ZenratiaQuestSystem>().Quests.Single(q => q.QuestData.QuestId == QuestIDs.QUEST3).IsCurrentlyRunning);
-            Assert.Null(Ui.GetOpenedWindow<MapWindow>());
-        }
-
-        [Fact]
         public void WeaponGradesPopupUpgradesFromTheWalletAndAlertsWithoutMoney()
         {
             var grades = Resources.Load<WeaponGradeInfo>("Weapons/ArtemWeaponGrades");
             Container.BuildUp(grades);
             var weapon = new GameObject("Weapon").AddComponent<Weapon>();
             weapon.WeaponSettings = Resources.Load<WeaponSettings>("Weapons/ArtemWeapon");
-            var popup = Object.Instantiate(Resources.Load<WeaponGradesPopup>("UI/WeaponGradesPopup"), Ui.transform);
-            popup.Open();
+            var popup = Ui.OpenWindow<WeaponGradesPopup>(WindowId.WeaponGradesPopup);
             popup.Init(weapon, grades, null);
             string Text(string name) => popup.transform.Find(name).GetComponent<Text>().text;
 
@@ -144,6 +116,48 @@ namespace Game.Tests.GameUI
 
             Assert.True(button.CanApplyAbility);
             Assert.Equal(0f, button.transform.Find("Cooldown").GetComponent<Slider>().value);
+        }
+    }
+
+    /// <summary>The first fight is the current quest, on the Town, and the saved player quests have it in progress.</summary>
+    public class TaskListTests : GameTest
+    {
+        public TaskListTests() : base("{\"CurrentSceneQuestId\": \"QUEST2\"}")
+        {
+            UserState.PlayerQuests.Add(new QuestData { QuestId = QuestIDs.QUEST2, QuestState = QuestState.InProgress });
+        }
+
+        [Fact]
+        public void TheMapsTasksButtonListsTheStorylineQuestInProgressWhoseStartOpensThePreFightScreen()
+        {
+            Click(Ui.GetOpenedWindow<MapWindow>(), "Tasks");
+            var tasks = Ui.GetOpenedWindow<TasksWindow>();
+            var daily = tasks.GetComponentsInChildren<Task>().Length;
+            tasks.transform.Find("Quest").GetComponent<Toggle>().isOn = true;
+            var task = tasks.GetComponentsInChildren<Task>().Single();
+
+            Click(task, "Start");
+
+            Assert.Equal(0, daily);
+            Assert.Equal(new[] { "Fight the first battle in the town", "50" },
+                new[] { task.transform.Find("Description").GetComponent<Text>().text, task.transform.Find("Reward").GetComponent<Text>().text });
+            Assert.True(task.transform.Find("Start").GetComponent<Button>().interactable);
+            Assert.Equal(new[] { WindowId.PreFightWindow }, Ui.OpenedWindows.Select(w => w.WindowId));
+            Assert.Equal("Town", Ui.GetOpenedWindow<PreFightWindow>().GetComponentInChildren<Text>().text);
+        }
+
+        [Fact]
+        public void ThePreFightButtonStartsTheLevelAtTheChosenLocation()
+        {
+            Click(Ui.OpenWindow(WindowId.PreFightWindow), "Fight");
+            var fader = Ui.GetOpenedWindow(WindowId.Fader);
+            Run(() => Game.Gameplay != null);
+
+            Assert.NotNull(fader);
+            Assert.Null(Ui.GetOpenedWindow<PreFightWindow>());
+            Assert.Equal(EntityIDs.Town, Game.Gameplay.LocationId);
+            Assert.Equal("Town", Ui.GetOpenedWindow(WindowId.GameHUD).GetComponentInChildren<Text>().text);
+            Assert.True(Container.Resolve<ZenratiaQuestSystem>().Quests.Single(q => q.QuestData.QuestId == QuestIDs.QUEST2).IsCurrentlyRunning);
         }
     }
 

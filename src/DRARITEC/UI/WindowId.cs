@@ -9,5 +9,7 @@ namespace DRARITEC.UI {
         PreFightWindow,
         ResultWindow,
         MessagePopup,
+        TasksWindow,
+        WeaponGradesPopup,
     }
 }

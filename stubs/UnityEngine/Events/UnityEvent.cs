@@ -1,9 +1,12 @@
-// Stand-in for Unity's UnityEngine.Events.UnityEvent: listeners added in code, called in order by Invoke.
+// Stand-in for Unity's UnityEngine.Events.UnityEvent: Invoke calls the persistent calls from the prefab (see
+// UnityEventBase), then the listeners added in code, in order.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public partial class UnityEvent
+    [Serializable]
+    public partial class UnityEvent : UnityEventBase
     {
         private readonly List<UnityAction> _listeners = new List<UnityAction>();
 
@@ -19,12 +22,14 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistentCalls();
             foreach (var listener in _listeners.ToArray())
                 listener();
         }
     }
 
-    public partial class UnityEvent<T0>
+    [Serializable]
+    public partial class UnityEvent<T0> : UnityEventBase
     {
         private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
 
@@ -40,6 +45,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistentCalls();
             foreach (var listener in _listeners.ToArray())
                 listener(arg0);
         }

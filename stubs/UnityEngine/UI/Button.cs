@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.UI.Button: onClick listeners (a click is onClick.Invoke()), interactable
-// and its colours.
+// Stand-in for Unity's UnityEngine.UI.Button: onClick with its persistent calls and listeners (a click is
+// onClick.Invoke()), interactable and its colours.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -8,8 +8,12 @@ namespace UnityEngine.UI
     {
         [SerializeField] private bool _interactable = true;
         [SerializeField] private ColorBlock _colors;
+        [SerializeField] private UnityEvent _onClick = new UnityEvent();
 
-        public UnityEvent onClick { get; } = new UnityEvent();
+        public UnityEvent onClick
+        {
+            get { return _onClick; }
+        }
 
         public bool interactable
         {

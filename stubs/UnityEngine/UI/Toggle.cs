@@ -1,4 +1,6 @@
-// Stand-in for Unity's UnityEngine.UI.Toggle: isOn; a change calls onValueChanged.
+// Stand-in for Unity's UnityEngine.UI.Toggle: isOn; a change calls onValueChanged, its persistent calls and
+// listeners.
+using System;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -6,8 +8,12 @@ namespace UnityEngine.UI
     public partial class Toggle : MonoBehaviour
     {
         [SerializeField] private bool _isOn;
+        [SerializeField] private ToggleEvent _onValueChanged = new ToggleEvent();
 
-        public UnityEvent<bool> onValueChanged { get; } = new UnityEvent<bool>();
+        public UnityEvent<bool> onValueChanged
+        {
+            get { return _onValueChanged; }
+        }
 
         public bool isOn
         {
@@ -19,6 +25,11 @@ namespace UnityEngine.UI
                 _isOn = value;
                 onValueChanged.Invoke(value);
             }
+        }
+
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool>
+        {
         }
     }
 }
