@@ -32,11 +32,11 @@ namespace Game.Tests.Game
             Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
             var result = Ui.GetOpenedWindow<ResultWindow>();
 
-            Assert.Equal(new[] { 100, 10 }, new[] { UserState.Wallet.Money.Coins, UserState.Wallet.Money.Ore });
+            Assert.Equal(new[] { 150, 10 }, new[] { UserState.Wallet.Money.Coins, UserState.Wallet.Money.Ore });
             Assert.Contains(EntityIDs.Philipp, Container.Resolve<UnlockController>().UnlockedEntities);
             Assert.Equal(QuestIDs.QUEST23, UserState.CurrentSceneQuestId);
             Assert.Equal("QUEST23", (string)JObject.Parse(PlayerPrefs.GetString("GameProgressState"))["CurrentSceneQuestId"]);
-            Assert.Equal(100, (int)JObject.Parse(PlayerPrefs.GetString("Wallet"))["Coins"]);
+            Assert.Equal(150, (int)JObject.Parse(PlayerPrefs.GetString("Wallet"))["Coins"]);
             Assert.True(result.transform.Find("Victory").gameObject.activeSelf);
             Assert.Equal("100 / 10", result.GetComponentInChildren<Text>().text);
             Assert.True(result.transform.Find("NextLevel").GetComponent<Button>().interactable);

@@ -1,12 +1,16 @@
 using System;
+using System.Linq;
 using DRARITEC.UI;
 using DRARITEC.Zenratia;
+using DRARITEC.Zenratia.Core.Saves;
 using DRARITEC.Zenratia.Purchasing;
+using DRARITEC.Zenratia.UI;
 using Game.Tests.Start;
 using GooglePlayBilling;
 using UnityDI;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -19,10 +23,10 @@ namespace Game.Tests.Game
     /// </summary>
     public abstract class GameTest : EngineTest
     {
-        protected readonly Container Container;
-        protected readonly GameController Game;
-        protected readonly UserState UserState;
-        protected readonly BaseUIController Ui;
+        protected Container Container;
+        protected GameController Game;
+        protected UserState UserState;
+        protected BaseUIController Ui;
 
         protected GameTest(string progress)
         {
@@ -31,15 +35,43 @@ namespace Game.Tests.Game
             {
                 PlayerPrefs.SetString("GameProgressState", progress);
             }
+            Load();
+        }
+
+        private void Load()
+        {
             BillingPlugin.Install();
             BillingPlugin.AddProduct(PurchaseManager.FullVersionProductId, "Full version", "All locations", 1.99m, "USD");
             MainScene.Register();
             SceneManager.LoadScene("MainScene");
-            EngineDriver.Step(0.1f);
+            EngineDriver.Run(2, 0.1f);
             Container = (Container)SceneObject.Builder;
             Game = Container.Resolve<GameController>();
             UserState = Container.Resolve<UserState>();
             Ui = Container.Resolve<BaseUIController>();
+        }
+
+        /// <summary>Quits and starts the game again over what it saved.</summary>
+        protected void Restart()
+        {
+            var saved = Enum.GetNames(typeof(SaveKey)).Where(PlayerPrefs.HasKey).ToDictionary(k => k, k => PlayerPrefs.GetString(k));
+            EngineDriver.Reset();
+            foreach (var pair in saved)
+            {
+                PlayerPrefs.SetString(pair.Key, pair.Value);
+            }
+            Load();
+        }
+
+        protected CarouselInteractionArea Area => Ui.GetOpenedWindow<MapWindow>().GetComponentInChildren<CarouselInteractionArea>();
+
+        /// <summary>The player's tap on the map's carousel.</summary>
+        protected void Tap(float x)
+        {
+            var tap = new PointerEventData { position = new Vector2(x, Screen.height / 2f) };
+            Area.OnPointerDown(tap);
+            Area.OnPointerUp(tap);
+            Area.OnPointerClick(tap);
         }
 
         protected static void Run(Func<bool> done)

@@ -74,5 +74,19 @@ namespace Game.Tests.Game
 
             Assert.Equal(new[] { RoomTypes.Normal, RoomTypes.Treasure, RoomTypes.Normal, RoomTypes.Boss }, _labyrinth.Rooms.Select(r => r.RoomType));
         }
+
+        [Theory]
+        [InlineData("QUEST1", EntityIDs.Tutorial, 2)]
+        [InlineData("QUEST62", EntityIDs.Industrial, 4)]
+        public void EveryLocationHasTheRoomsItsLevelsNeed(string quest, EntityIDs location, int rooms)
+        {
+            UserState.GameProgressState.CurrentSceneQuestId = System.Enum.Parse<DRARITEC.NodeQuestSystem.Quests.QuestIDs>(quest);
+
+            _labyrinth.Generate(location);
+
+            Assert.Equal(rooms, _labyrinth.Rooms.Count);
+            Assert.Equal(RoomTypes.Boss, _labyrinth.Rooms.Last().RoomType);
+            AssertDoorToDoor();
+        }
     }
 }

@@ -128,36 +128,36 @@ namespace Game.Tests.GameUI
         }
 
         [Fact]
-        public void TheMapsTasksButtonListsTheStorylineQuestInProgressWhoseStartOpensThePreFightScreen()
+        public void TheMapsTasksButtonListsTheStorylineQuestsWhoseStartLeadsThroughThePreFightScreenToTheWonLevel()
         {
             Click(Ui.GetOpenedWindow<MapWindow>(), "Tasks");
             var tasks = Ui.GetOpenedWindow<TasksWindow>();
             var daily = tasks.GetComponentsInChildren<Task>().Length;
             tasks.transform.Find("Quest").GetComponent<Toggle>().isOn = true;
-            var task = tasks.GetComponentsInChildren<Task>().Single();
+            var listed = tasks.GetComponentsInChildren<Task>();
+            var task = listed.Single(t => t.transform.Find("Start").GetComponent<Button>().interactable);
+            var shown = new[] { task.transform.Find("Description").GetComponent<Text>().text, task.transform.Find("Reward").GetComponent<Text>().text };
 
             Click(task, "Start");
-
-            Assert.Equal(0, daily);
-            Assert.Equal(new[] { "Fight the first battle in the town", "50" },
-                new[] { task.transform.Find("Description").GetComponent<Text>().text, task.transform.Find("Reward").GetComponent<Text>().text });
-            Assert.True(task.transform.Find("Start").GetComponent<Button>().interactable);
-            Assert.Equal(new[] { WindowId.PreFightWindow }, Ui.OpenedWindows.Select(w => w.WindowId));
-            Assert.Equal("Town", Ui.GetOpenedWindow<PreFightWindow>().GetComponentInChildren<Text>().text);
-        }
-
-        [Fact]
-        public void ThePreFightButtonStartsTheLevelAtTheChosenLocation()
-        {
-            Click(Ui.OpenWindow(WindowId.PreFightWindow), "Fight");
+            var opened = Ui.OpenedWindows.Select(w => w.WindowId).ToList();
+            var preFight = Ui.GetOpenedWindow<PreFightWindow>();
+            var header = preFight.GetComponentInChildren<Text>().text;
+            Click(preFight, "Fight");
             var fader = Ui.GetOpenedWindow(WindowId.Fader);
             Run(() => Game.Gameplay != null);
+            var hud = Ui.GetOpenedWindow(WindowId.GameHUD).GetComponentInChildren<Text>().text;
+            Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
 
+            Assert.Equal(0, daily);
+            Assert.Equal(3, listed.Length);
+            Assert.Equal(new[] { "Fight the first battle in the town", "50" }, shown);
+            Assert.Equal(new[] { WindowId.PreFightWindow }, opened);
+            Assert.Equal("Town", header);
             Assert.NotNull(fader);
             Assert.Null(Ui.GetOpenedWindow<PreFightWindow>());
-            Assert.Equal(EntityIDs.Town, Game.Gameplay.LocationId);
-            Assert.Equal("Town", Ui.GetOpenedWindow(WindowId.GameHUD).GetComponentInChildren<Text>().text);
-            Assert.True(Container.Resolve<ZenratiaQuestSystem>().Quests.Single(q => q.QuestData.QuestId == QuestIDs.QUEST2).IsCurrentlyRunning);
+            Assert.Equal(new[] { "Town", "Town" }, new[] { hud, Game.Gameplay.LocationId.ToString() });
+            Assert.Equal(QuestIDs.QUEST23, UserState.CurrentSceneQuestId);
+            Assert.DoesNotContain(EngineDriver.Log, l => l.Key == LogType.Exception);
         }
     }
 
@@ -167,16 +167,6 @@ namespace Game.Tests.GameUI
         public MapCarouselTests() : base("{\"CurrentSceneQuestId\": \"QUEST2\"}")
         {
             EngineDriver.Step();
-        }
-
-        private CarouselInteractionArea Area => Ui.GetOpenedWindow<MapWindow>().GetComponentInChildren<CarouselInteractionArea>();
-
-        private void Tap(float x)
-        {
-            var tap = new PointerEventData { position = new Vector2(x, Screen.height / 2f) };
-            Area.OnPointerDown(tap);
-            Area.OnPointerUp(tap);
-            Area.OnPointerClick(tap);
         }
 
         [Fact]

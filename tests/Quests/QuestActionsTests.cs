@@ -37,7 +37,7 @@ namespace Game.Tests.Quests
         private bool Finished(QuestIDs id) => Quest(id)?.QuestData.QuestState == QuestState.Finished;
 
         [Fact]
-        public void TutorialPausesForItsDialogRewardsAYesUnlocksKiraAndStartsTheFirstFight()
+        public void TutorialPausesForItsDialogRewardsAYesAndUnlocksKira()
         {
             QuestSystem.StartQuest(null, QuestIDs.QUEST1, QuestStages.None);
             EngineDriver.RunUntil(() => DialogView.CurrentDialogButton != null);
@@ -55,7 +55,7 @@ namespace Game.Tests.Quests
             Assert.Equal(new[] { EntityIDs.Kira }, Container.Resolve<UnlockController>().UnlockedEntities);
             Assert.True(Logged("AdvancedAdder Action"));
             Assert.False(Logged("Simple Action"));
-            Assert.True(Quest(QuestIDs.QUEST2).IsCurrentlyRunning);
+            Assert.Null(Quest(QuestIDs.QUEST2));
             Assert.Equal(QuestStages.QUEST1_Finish, Quest(QuestIDs.QUEST1).QuestData.QuestStage);
             var saves = Container.Resolve<GameSaveController>();
             saves.Load();
@@ -104,7 +104,7 @@ namespace Game.Tests.Quests
             Assert.Null(entities.GetEntityOnLocation(EntityIDs.Viktor));
             Assert.Equal(new[] { EntitiesStates.Gameplay_Finish }, states);
             Assert.Equal(new[] { false, true, false }, paused);
-            Assert.NotNull(Container.Resolve<BaseUIController>().GetOpenedWindow(WindowId.MapWindow));
+            Assert.Null(Container.Resolve<BaseUIController>().GetOpenedWindow(WindowId.MapWindow));
             Assert.Equal(QuestStages.QUEST2_Finish, Quest(QuestIDs.QUEST2).QuestData.QuestStage);
         }
 

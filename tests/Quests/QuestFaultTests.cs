@@ -24,6 +24,7 @@ namespace Game.Tests.Quests
             var debug = Node.Create<DebugNode>(canvas);
             debug.QuestData = new DebugNodeData { DebugMessage = "built in code" };
             start.outputKnob.ApplyConnection(debug.inputKnob);
+            QuestSystem.QuestsCanvases.RemoveAll(c => c.QuestId == QuestIDs.QUEST62);
             QuestSystem.QuestsCanvases.Add(canvas);
 
             QuestSystem.StartQuest(null, QuestIDs.QUEST62, QuestStages.None);

@@ -21,8 +21,8 @@ namespace Game.Tests.Quests
         [Fact]
         public void LoadsTheQuestCanvasesWhenItWakes()
         {
-            Assert.Equal(new[] { QuestIDs.QUEST1, QuestIDs.QUEST2, QuestIDs.QUEST3, QuestIDs.QUEST4 }, QuestSystem.QuestsCanvases.Select(c => c.QuestId).OrderBy(id => id));
-            Assert.Equal(3, QuestSystem.QuestModelKeeper.QuestModels.Count);
+            Assert.Equal(new[] { QuestIDs.QUEST1, QuestIDs.QUEST2, QuestIDs.QUEST3, QuestIDs.QUEST4, QuestIDs.QUEST23, QuestIDs.QUEST62 }, QuestSystem.QuestsCanvases.Select(c => c.QuestId).OrderBy(id => id));
+            Assert.Equal(5, QuestSystem.QuestModelKeeper.QuestModels.Count);
             Assert.Empty(QuestSystem.Quests);
         }
 
@@ -32,16 +32,16 @@ namespace Game.Tests.Quests
             var completed = false;
             QuestSystem.InitQuests(new List<QuestData>
             {
-                Saved(QuestIDs.QUEST1, QuestState.InProgress), Saved(QuestIDs.QUEST2, QuestState.Finished), Saved(QuestIDs.QUEST62, QuestState.NotStarted)
+                Saved(QuestIDs.QUEST1, QuestState.InProgress), Saved(QuestIDs.QUEST2, QuestState.Finished), Saved(QuestIDs.None, QuestState.NotStarted)
             }, () => completed = true);
 
             Assert.True(completed);
             var quest = Assert.Single(QuestSystem.Quests);
             Assert.Equal("Town defence", quest.QuestModel.QuestName);
-            Assert.Equal(15, quest.QuestActions.Count);
+            Assert.Equal(14, quest.QuestActions.Count);
             Assert.IsType<DebugAction>(quest.QuestActions.OfType<StartAction>().Single().NextQuestAction);
             Assert.Null(quest.CurrentAction);
-            Assert.True(Logged("[InitQuests] Can't get quest canvas for ID QUEST62"));
+            Assert.True(Logged("[InitQuests] Can't get quest canvas for ID None"));
         }
 
         [Fact]
@@ -72,14 +72,14 @@ namespace Game.Tests.Quests
             var resumed = Quest(QuestIDs.QUEST1).CurrentAction;
             EngineDriver.Step();
             QuestSystem.StartQuest(() => completed++, QuestIDs.QUEST1, QuestStages.None);
-            QuestSystem.StartQuest(() => completed++, QuestIDs.QUEST62, QuestStages.None);
+            QuestSystem.StartQuest(() => completed++, QuestIDs.None, QuestStages.None);
 
             Assert.Equal(3, completed);
             Assert.IsType<StartAction>(started);
             Assert.IsType<SaveStateAction>(resumed);
             Assert.IsType<ConditionDialogShowAction>(Quest(QuestIDs.QUEST1).CurrentAction);
             Assert.Equal(1, EngineDriver.Log.Count(l => l.Value == "Start Action"));
-            Assert.True(Logged("Can't get quest canvas for ID QUEST62"));
+            Assert.True(Logged("Can't get quest canvas for ID None"));
         }
 
         [Fact]
@@ -114,7 +114,7 @@ namespace Game.Tests.Quests
             QuestSystem.SetQuestPaused(QuestIDs.QUEST3, true);
             EngineDriver.Run(5);
             QuestSystem.SetQuestPaused(QuestIDs.QUEST3, false);
-            QuestSystem.SetQuestState(QuestIDs.QUEST62, QuestState.Finished);
+            QuestSystem.SetQuestState(QuestIDs.None, QuestState.Finished);
             QuestSystem.SetQuestStage(QuestIDs.QUEST3, QuestStages.QUEST3_Finish);
             QuestSystem.SetQuestState(QuestIDs.QUEST3, QuestState.Finished);
 

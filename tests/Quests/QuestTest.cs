@@ -26,7 +26,7 @@ namespace Game.Tests.Quests
             QuestSystem = Object.FindObjectOfType<QuestSystem>();
             DialogView = Object.FindObjectOfType<DialogView>();
             Container = (Container)SceneObject.Builder;
-            EngineDriver.Step(0.1f);
+            EngineDriver.Run(2, 0.1f);
         }
 
         protected Quest Quest(QuestIDs id) => QuestSystem.Quests.FirstOrDefault(q => q.QuestData.QuestId == id);

@@ -15,7 +15,7 @@ namespace Game.Tests.UI
         public WindowManagerTests()
         {
             MainScene.Build();
-            EngineDriver.Step(0.1f);
+            EngineDriver.Run(2, 0.1f);
             _ui = Object.FindObjectOfType<BaseUIController>();
             _ui.CloseAllWindows();
             _ui.WindowOpened += w => _events.Add("opened " + w.WindowId);

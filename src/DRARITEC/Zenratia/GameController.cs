@@ -12,11 +12,13 @@ using DRARITEC.Zenratia.ScriptableObjects;
 using DRARITEC.Zenratia.Statisctics;
 using DRARITEC.Zenratia.UI;
 using DRARITEC.Zenratia.Wrappers;
+using DRARITEC.CurrencySystem;
 using DRARITEC.EntitySystem;
 using DRARITEC.EntitySystem.Controllers;
 using DRARITEC.EntitySystem.Models;
 using DRARITEC.EntitySystem.States;
 using DRARITEC.NodeQuestSystem;
+using DRARITEC.NodeQuestSystem.QuestActions.Actions;
 using DRARITEC.NodeQuestSystem.Quests;
 using DRARITEC.NodeQuestSystem.Quests.Model;
 using DRARITEC.UI;
@@ -127,13 +129,25 @@ namespace DRARITEC.Zenratia
               OnLevelComplete();
           };
 
+      // A quest's reward goes to the wallet as a level's does: committed and saved with the level's result.
+      RewardAction.RewardCurrency +=
+        (currency, value) =>
+          {
+            if (currency == CurrencyId.Coins) UserState.Wallet.AddCoins(value);
+            else UserState.Wallet.AddOre(value);
+          };
+
       MainScene = SceneManager.GetSceneByName("MainScene");
 
       GameSaveController.Load();
 
       // A save with no location type, or a fresh one, gets the type from the current quest before
-      // settings are applied.
-      if (UserState.GameProgressState.CurrentLocationType == EntityIDs.None) UpdateCurrentLocationType();
+      // settings are applied; it is committed, so a rollback keeps it.
+      if (UserState.GameProgressState.CurrentLocationType == EntityIDs.None)
+      {
+        UpdateCurrentLocationType();
+        UserState.GameProgressState.Commit();
+      }
 
       ApplySettings();
     }

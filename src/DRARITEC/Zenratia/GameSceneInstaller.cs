@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using Assets.Plugins.DRARITEC.EntitySystem;
 using Assets.Scripts.Controllers;
@@ -145,11 +146,12 @@ namespace DRARITEC.Zenratia
         }
 
         /// <summary>
-        /// Once the scene has woken, the game controller loads the saved game and the main menu opens;
-        /// a level's quest starts with the level.
+        /// Once the scene's objects have started (the location has placed its entities), the main menu
+        /// opens; a level's quest starts with the level.
         /// </summary>
-        private void Start()
+        private IEnumerator Start()
         {
+            yield return null;
             _container.Resolve<GameController>().GoToMainMenu();
         }
 

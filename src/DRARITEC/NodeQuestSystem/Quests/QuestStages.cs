@@ -22,6 +22,10 @@ namespace DRARITEC.NodeQuestSystem.Quests
         public static QuestStages QUEST3_Finish = new QuestStages("QUEST3_Finish");
         public static QuestStages QUEST4_Start = new QuestStages("QUEST4_Start");
         public static QuestStages QUEST4_Watch = new QuestStages("QUEST4_Watch");
+        public static QuestStages QUEST23_Start = new QuestStages("QUEST23_Start");
+        public static QuestStages QUEST23_Finish = new QuestStages("QUEST23_Finish");
+        public static QuestStages QUEST62_Start = new QuestStages("QUEST62_Start");
+        public static QuestStages QUEST62_Finish = new QuestStages("QUEST62_Finish");
 
         [SerializeField, JsonProperty]
         private string _name;

@@ -6,14 +6,16 @@ using DRARITEC.EntitySystem.Controllers;
 using DRARITEC.NodeQuestSystem;
 using DRARITEC.NodeQuestSystem.Quests;
 using DRARITEC.NodeQuestSystem.Quests.Model;
+using UniRx;
 using UnityDI;
 
 namespace DRARITEC.Zenratia.Quests
 {
     /// <summary>
     /// The game's quest system: a level's quest is built if needed, handed to the caller and then
-    /// started; a level's quest paused by the caller resumes once the level's Gameplay entity is
-    /// spawned. Aborting it drops the running quest so that the level can start it again.
+    /// started; a level's quest paused by the caller resumes on the frame after the level's Gameplay
+    /// entity is spawned, so the level holds its Gameplay before the quest can finish. Aborting it
+    /// drops the running quest so that the level can start it again.
     /// </summary>
     public class ZenratiaQuestSystem : QuestSystem
     {
@@ -22,6 +24,9 @@ namespace DRARITEC.Zenratia.Quests
         [Dependency]
         public IEntitiesController EntitiesController { get; set; }
 
+        [Dependency]
+        public UserState UserState { get; set; }
+
         public override void Awake()
         {
             base.Awake();
@@ -29,7 +34,8 @@ namespace DRARITEC.Zenratia.Quests
             {
                 if (model.DataModel.EntityId == EntityIDs.Gameplay && _currentQuest != null && _currentQuest.IsPaused)
                 {
-                    SetQuestPaused(_currentQuest.QuestData.QuestId, false);
+                    var questId = _currentQuest.QuestData.QuestId;
+                    Observable.NextFrame().Subscribe(_ => SetQuestPaused(questId, false));
                 }
             };
         }
@@ -59,6 +65,15 @@ namespace DRARITEC.Zenratia.Quests
             {
                 InitQuests(new List<QuestData> { new QuestData { QuestId = questId } }, start);
             }
+        }
+
+        /// <summary>
+        /// The level's quest is built paused wherever it is started (the player's quests start it
+        /// before its level), so it runs only once its level's Gameplay is spawned.
+        /// </summary>
+        protected override void SetInitPauseFlag(Quest quest)
+        {
+            quest.IsPaused = quest.QuestData.QuestId == UserState.CurrentSceneQuestId;
         }
 
         public void AbortCurrentQuest()

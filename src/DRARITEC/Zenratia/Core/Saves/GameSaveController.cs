@@ -43,7 +43,7 @@ namespace DRARITEC.Zenratia.Core.Saves
 
         public void Save(Action onComplete = null)
         {
-            PlayerPrefs.SetString(SaveKey.PlayerQuests.ToString(), JsonConvert.SerializeObject(QuestSystem.QuestPairs));
+            PlayerPrefs.SetString(SaveKey.PlayerQuests.ToString(), JsonConvert.SerializeObject(QuestSystem.QuestPairs, new StringEnumConverter()));
             PlayerPrefs.Save();
             onComplete?.Invoke();
         }

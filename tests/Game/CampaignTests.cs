@@ -1,0 +1,115 @@
+using System.Collections.Generic;
+using System.Linq;
+using DRARITEC.EntitySystem;
+using DRARITEC.EntitySystem.Controllers;
+using DRARITEC.NodeQuestSystem.Quests;
+using DRARITEC.NodeQuestSystem.Quests.Model;
+using DRARITEC.UI;
+using DRARITEC.Zenratia.Quests;
+using DRARITEC.Zenratia.UI;
+using DRARITEC.Zenratia.UI.Dialog;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests.Game
+{
+    /// <summary>A new game played as the player plays it: each level chosen on the map's carousel, the tutorial's question answered, each won level left for the map.</summary>
+    public class CampaignTests : GameTest
+    {
+        private const int Tutorial = 0, Town = 1, Industrial = 2;
+
+        public CampaignTests() : base(null)
+        {
+        }
+
+        private void SelectOnMap(int location)
+        {
+            EngineDriver.Step();
+            Area.Carousel.SetSelection(location);
+            Tap(Screen.width / 2f);
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void TheLevelsAreWonInTurnAndSavedUntilTheFullVersionIsNeeded(bool restartAfterEachWin)
+        {
+            var maps = new List<int>();
+            var saves = new List<string>();
+            foreach (var location in new[] { Tutorial, Town, Town })
+            {
+                SelectOnMap(location);
+                Run(() => Game.Gameplay != null);
+                if (location == Tutorial)
+                {
+                    var yes = Object.FindObjectOfType<DialogView>().AnswerButtons[0];
+                    Run(() => yes.gameObject.activeInHierarchy && yes.Button.interactable);
+                    yes.Button.onClick.Invoke();
+                }
+                Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
+                Click(Ui.GetOpenedWindow<ResultWindow>(), "Map");
+                EngineDriver.Step(0.1f);
+                maps.Add(Ui.OpenedWindows.Count(w => w is MapWindow));
+                var wallet = JObject.Parse(PlayerPrefs.GetString("Wallet"));
+                saves.Add(JObject.Parse(PlayerPrefs.GetString("GameProgressState"))["CurrentSceneQuestId"] + " " + wallet["Coins"] + "/" + wallet["Ore"]);
+                if (restartAfterEachWin)
+                {
+                    Restart();
+                }
+            }
+            SelectOnMap(Industrial);
+            EngineDriver.Run(30, 0.05f);
+
+            Assert.Equal(new[] { 1, 1, 1 }, maps);
+            Assert.Equal(new[] { "QUEST2 150/0", "QUEST23 300/10", "QUEST62 400/25" }, saves);
+            Assert.All(JArray.Parse(PlayerPrefs.GetString("PlayerQuests")), q => Assert.StartsWith("QUEST", (string)q["QuestId"]));
+            Assert.Equal(EntityIDs.Industrial, UserState.CurrentLocationType);
+            Assert.Null(Game.Gameplay);
+            Assert.DoesNotContain(EngineDriver.Log, l => l.Key == LogType.Exception);
+        }
+
+        [Fact]
+        public void ALevelsQuestThatAnotherQuestAlreadyRanIsWonOnlyOnceTheLevelHoldsItsGameplay()
+        {
+            SelectOnMap(Tutorial);
+            Run(() => Game.Gameplay != null);
+            var quests = Container.Resolve<ZenratiaQuestSystem>();
+            quests.StartQuest(null, QuestIDs.QUEST2, QuestStages.None);
+            Run(() => quests.Quests.Find(q => q.QuestData.QuestId == QuestIDs.QUEST2).QuestData.QuestState == QuestState.Finished);
+            Game.AbortLevel();
+            UserState.GameProgressState.CurrentSceneQuestId = QuestIDs.QUEST2;
+            UserState.GameProgressState.CurrentLocationType = EntityIDs.Town;
+
+            SelectOnMap(Town);
+            Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
+
+            Assert.Equal(QuestIDs.QUEST23, UserState.CurrentSceneQuestId);
+            Assert.DoesNotContain(EngineDriver.Log, l => l.Key == LogType.Exception);
+        }
+
+        [Fact]
+        public void ANewGameKeepsItsLocationAfterAnExitAndADefeat()
+        {
+            SelectOnMap(Tutorial);
+            Run(() => Game.Gameplay != null);
+            Click(Ui.GetOpenedWindow(WindowId.GameHUD), "Exit");
+            EngineDriver.Step(0.1f);
+            var afterExit = UserState.CurrentLocationType;
+            SelectOnMap(Tutorial);
+            Run(() => Game.Gameplay != null);
+            Game.ReportLevelFailed();
+
+            Assert.Equal(new[] { EntityIDs.Tutorial, EntityIDs.Tutorial }, new[] { afterExit, UserState.CurrentLocationType });
+        }
+
+        [Fact]
+        public void AtStartTheLocationsEntitiesStandAndAreSavedWhereTheLocationPlacesThem()
+        {
+            var entities = Container.Resolve<EntitiesController>();
+
+            Assert.Equal(new[] { new Vector3(1, 0, 0), new Vector3(-1, 0, 0) }, new[] { "artem", "kira" }.Select(e => entities.GetEntityOnLocation(e).transform.localPosition));
+            Assert.Equal(new[] { new Vector3(1, 0, 0), new Vector3(-1, 0, 0) }, new[] { "artem", "kira" }.Select(e => entities.GetEntityFromSave(e).LocalPosition));
+        }
+    }
+}
