@@ -35,6 +35,27 @@ namespace Game.Tests.Quests
         }
 
         [Fact]
+        public void ADialogStepWithNoDialogsEndsAtOnceAndTheQuestGoesOnAlongItsDefaultOutput()
+        {
+            var canvas = ScriptableObject.CreateInstance<QuestSystemCanvasType>();
+            canvas.QuestId = QuestIDs.QUEST62;
+            var start = Node.Create<StartQuestNode>(canvas);
+            start.QuestData.QuestId = QuestIDs.QUEST62;
+            var dialog = Node.Create<DialogNode>(canvas);
+            dialog.Refresh();
+            var debug = Node.Create<DebugNode>(canvas);
+            debug.QuestData = new DebugNodeData { DebugMessage = "after no dialogs" };
+            start.outputKnob.ApplyConnection(dialog.InputKnob);
+            dialog.AdvancedKnobs[0].Knob.ApplyConnection(debug.inputKnob);
+            QuestSystem.QuestsCanvases.Add(canvas);
+
+            QuestSystem.StartQuest(null, QuestIDs.QUEST62, QuestStages.None);
+            EngineDriver.Run(3);
+
+            Assert.True(Logged("[DebugAction]: after no dialogs"));
+        }
+
+        [Fact]
         public void QuestsBuiltFromTheirIdsStartAtTheirStartWhenTheirRecordsArePassedBack()
         {
             QuestSystem.InitQuests(new System.Collections.Generic.List<QuestData> { new QuestData { QuestId = QuestIDs.QUEST3 } }, () => { });

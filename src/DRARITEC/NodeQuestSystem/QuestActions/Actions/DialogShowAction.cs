@@ -87,7 +87,7 @@ namespace DRARITEC.NodeQuestSystem.QuestActions.Actions
 
         private void SelectionConnection(List<BaseQuestAction> actions)
         {
-            if (Node.dynamicConnectionPorts.Count == 0)
+            if (Node.dynamicConnectionPorts.Count == 0 || QuestData.Dialogs.Count == 0)
                 return;
             // The choice in the first dialog indexes the dynamic output; it must be in range of
             // the ports.
