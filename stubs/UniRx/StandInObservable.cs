@@ -1,11 +1,14 @@
 // Part of the UniRx stand-in (not a UniRx API): what its operators return. System.Reactive already puts
 // Subscribe() and Subscribe(Action<T>) on IObservable<T> in namespace System, so UniRx cannot declare them as
 // extensions without making files that import both System and UniRx ambiguous; they are instance methods here.
+// It is an Rx ObservableBase, so Rx operators such as Concat pass on its errors, which then throw to the caller
+// as UniRx does when no OnError handler is given.
 using System;
+using System.Reactive;
 
 namespace UniRx
 {
-    public sealed class StandInObservable<T> : IObservable<T>
+    public sealed class StandInObservable<T> : ObservableBase<T>
     {
         private readonly IObservable<T> _source;
 
@@ -14,7 +17,7 @@ namespace UniRx
             _source = source;
         }
 
-        public IDisposable Subscribe(IObserver<T> observer)
+        protected override IDisposable SubscribeCore(IObserver<T> observer)
         {
             return _source.Subscribe(observer);
         }

@@ -56,6 +56,14 @@ namespace Game.Tests.Quests
         }
 
         [Fact]
+        public void AnErrorWhileTheSavedQuestsAreBuiltIsThrownToTheCaller()
+        {
+            var saved = new System.Collections.Generic.List<QuestData> { new QuestData { QuestId = QuestIDs.QUEST62 } };
+
+            Assert.Throws<System.NullReferenceException>(() => QuestSystem.StartPlayerQuests(null, saved));
+        }
+
+        [Fact]
         public void QuestsBuiltFromTheirIdsStartAtTheirStartWhenTheirRecordsArePassedBack()
         {
             QuestSystem.InitQuests(new System.Collections.Generic.List<QuestData> { new QuestData { QuestId = QuestIDs.QUEST3 } }, () => { });
