@@ -1,3 +1,4 @@
+using DRARITEC.EntitySystem;
 using DRARITEC.NodeQuestSystem.Canvas;
 using DRARITEC.NodeQuestSystem.Data;
 using DRARITEC.NodeQuestSystem.Nodes;
@@ -61,6 +62,18 @@ namespace Game.Tests.Quests
             var saved = new System.Collections.Generic.List<QuestData> { new QuestData { QuestId = QuestIDs.QUEST62 } };
 
             Assert.Throws<System.NullReferenceException>(() => QuestSystem.StartPlayerQuests(null, saved));
+        }
+
+        [Fact]
+        public void ASpawnerPickedByGuidInTheEditorGetsTheIdAndGameObjectNameOfThatSceneEntity()
+        {
+            var spawn = Node.Create<SpawnEntityNode>(null);
+            spawn.QuestData.UseGuid = true;
+            spawn.QuestData.SpawnerGuid = "town";
+            spawn.NodeGUI();
+
+            Assert.Equal(EntityIDs.Town, spawn.QuestData.SpawnerId);
+            Assert.Equal("Town", spawn.QuestData.SpawnerGameObjectName);
         }
 
         [Fact]
