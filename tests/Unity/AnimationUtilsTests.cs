@@ -38,6 +38,20 @@ namespace Game.Tests.Unity
         }
 
         [Fact]
+        public void AStateWithoutItsOwnSpeedCurveLeavesTheAnimatorAtNormalSpeed()
+        {
+            var animator = new GameObject("Hero").AddComponent<Animator>();
+            animator.AddState("Base Layer.Idle", 1f, true);
+            var curves = new List<SpeedCurveParameters> { new SpeedCurveParameters("Base Layer.Run", new AnimationCurve(new Keyframe(0f, 2f))) };
+            var handler = new AnimatorStateHandler(animator, curves);
+
+            EngineDriver.Step();
+            handler.Update();
+
+            Assert.Equal(1f, animator.speed);
+        }
+
+        [Fact]
         public void RootMotionFollowsTheStateBehaviours()
         {
             var animator = new GameObject("Climber").AddComponent<Animator>();

@@ -41,7 +41,7 @@ namespace DRARITEC.Unity.AnimationUtils
         {
             // normalizedTime includes completed loops, so past the first cycle the curve's wrap
             // mode decides the value.
-            get { return SpeedCurve == null ? 0 : SpeedCurve.Evaluate(AnimatorStateInfo.normalizedTime); }
+            get { return SpeedCurve == null ? 1 : SpeedCurve.Evaluate(AnimatorStateInfo.normalizedTime); }
         }
 
         private readonly List<Entry> _entries = new List<Entry>();
@@ -58,7 +58,7 @@ namespace DRARITEC.Unity.AnimationUtils
 
         public AnimatorState(AnimatorStateInfo stateInfo)
         {
-            // There is no curve here, so Speed is always 0.
+            // There is no curve here, so Speed is always 1, the normal speed.
             FullPath = "[UNKNOWN]";
             SpeedCurve = null;
             TagHash = stateInfo.tagHash;
