@@ -4,6 +4,7 @@ using System.Linq;
 using DRARITEC.Unity;
 using DRARITEC.Unity.ObjectPool;
 using DRARITEC.Unity.Platform;
+using UnityDI;
 using UnityEngine;
 using Xunit;
 
@@ -64,6 +65,14 @@ namespace Game.Tests.Unity
             Assert.Null(missing);
             Assert.Equal(3, GameObjectUtils.FindComponentsInScene<BoxCollider>().Count());
             Assert.Equal(new[] { "Shelf", "Crate(Clone)" }, GameObjectUtils.FindObjects(shelf, go => true).Select(go => go.name));
+        }
+
+        [Fact]
+        public void FindComponentsInSceneFindsTheComponentsThatImplementAnInterface()
+        {
+            var buttons = new GameObject("Buttons").AddComponent<AndroidHardwareButtonManager>();
+
+            Assert.Equal(new[] { buttons }, GameObjectUtils.FindComponentsInScene<IDependent>());
         }
 
         [Fact]

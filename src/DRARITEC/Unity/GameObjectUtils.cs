@@ -84,10 +84,8 @@ namespace DRARITEC.Unity
       }
       else
       {
-        string typeName = t.Name;
-        // Matches on the short type name only, so a type with the same name in another namespace
-        // also lets the object through; the IsInstanceOfType check below filters it out.
-        var predicate = (Func<GameObject, bool>) (x => x.GetComponent(typeName) != null);
+        // Every object goes through; the IsInstanceOfType check below picks the components.
+        var predicate = (Func<GameObject, bool>) (x => true);
         foreach (var go in FindObjectsInScene(predicate))
         {
           foreach (Component c in go.GetComponents(typeof(Component)))
