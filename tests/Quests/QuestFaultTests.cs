@@ -1,3 +1,4 @@
+using DRARITEC.EntitySystem;
 using DRARITEC.NodeQuestSystem.Canvas;
 using DRARITEC.NodeQuestSystem.Data;
 using DRARITEC.NodeQuestSystem.Nodes;
@@ -33,6 +34,47 @@ namespace Game.Tests.Quests
             Assert.Equal(QuestIDs.QUEST62, debug.QuestId);
             Assert.IsType<DebugAction>(Quest(QuestIDs.QUEST62).CurrentAction);
             Assert.True(Logged("[DebugAction]: built in code"));
+        }
+
+        [Fact]
+        public void ADialogStepWithNoDialogsEndsAtOnceAndTheQuestGoesOnAlongItsDefaultOutput()
+        {
+            var canvas = ScriptableObject.CreateInstance<QuestSystemCanvasType>();
+            canvas.QuestId = QuestIDs.QUEST62;
+            var start = Node.Create<StartQuestNode>(canvas);
+            start.QuestData.QuestId = QuestIDs.QUEST62;
+            var dialog = Node.Create<DialogNode>(canvas);
+            dialog.Refresh();
+            var debug = Node.Create<DebugNode>(canvas);
+            debug.QuestData = new DebugNodeData { DebugMessage = "after no dialogs" };
+            start.outputKnob.ApplyConnection(dialog.InputKnob);
+            dialog.AdvancedKnobs[0].Knob.ApplyConnection(debug.inputKnob);
+            QuestSystem.QuestsCanvases.Add(canvas);
+
+            QuestSystem.StartQuest(null, QuestIDs.QUEST62, QuestStages.None);
+            EngineDriver.Run(3);
+
+            Assert.True(Logged("[DebugAction]: after no dialogs"));
+        }
+
+        [Fact]
+        public void AnErrorWhileTheSavedQuestsAreBuiltIsThrownToTheCaller()
+        {
+            var saved = new System.Collections.Generic.List<QuestData> { new QuestData { QuestId = QuestIDs.QUEST62 } };
+
+            Assert.Throws<System.NullReferenceException>(() => QuestSystem.StartPlayerQuests(null, saved));
+        }
+
+        [Fact]
+        public void ASpawnerPickedByGuidInTheEditorGetsTheIdAndGameObjectNameOfThatSceneEntity()
+        {
+            var spawn = Node.Create<SpawnEntityNode>(null);
+            spawn.QuestData.UseGuid = true;
+            spawn.QuestData.SpawnerGuid = "town";
+            spawn.NodeGUI();
+
+            Assert.Equal(EntityIDs.Town, spawn.QuestData.SpawnerId);
+            Assert.Equal("Town", spawn.QuestData.SpawnerGameObjectName);
         }
 
         [Fact]
