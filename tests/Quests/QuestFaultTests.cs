@@ -49,6 +49,7 @@ namespace Game.Tests.Quests
             debug.QuestData = new DebugNodeData { DebugMessage = "after no dialogs" };
             start.outputKnob.ApplyConnection(dialog.InputKnob);
             dialog.AdvancedKnobs[0].Knob.ApplyConnection(debug.inputKnob);
+            QuestSystem.QuestsCanvases.RemoveAll(c => c.QuestId == QuestIDs.QUEST62);
             QuestSystem.QuestsCanvases.Add(canvas);
 
             QuestSystem.StartQuest(null, QuestIDs.QUEST62, QuestStages.None);
@@ -60,7 +61,7 @@ namespace Game.Tests.Quests
         [Fact]
         public void AnErrorWhileTheSavedQuestsAreBuiltIsThrownToTheCaller()
         {
-            var saved = new System.Collections.Generic.List<QuestData> { new QuestData { QuestId = QuestIDs.QUEST62 } };
+            var saved = new System.Collections.Generic.List<QuestData> { new QuestData { QuestId = QuestIDs.None } };
 
             Assert.Throws<System.NullReferenceException>(() => QuestSystem.StartPlayerQuests(null, saved));
         }
