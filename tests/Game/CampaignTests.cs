@@ -17,17 +17,8 @@ namespace Game.Tests.Game
     /// <summary>A new game played as the player plays it: each level chosen on the map's carousel, the tutorial's question answered, each won level left for the map.</summary>
     public class CampaignTests : GameTest
     {
-        private const int Tutorial = 0, Town = 1, Industrial = 2;
-
         public CampaignTests() : base(null)
         {
-        }
-
-        private void SelectOnMap(int location)
-        {
-            EngineDriver.Step();
-            Area.Carousel.SetSelection(location);
-            Tap(Screen.width / 2f);
         }
 
         [Theory]

@@ -51,19 +51,30 @@ namespace Game.Tests.Game
             Ui = Container.Resolve<BaseUIController>();
         }
 
-        /// <summary>Quits and starts the game again over what it saved.</summary>
-        protected void Restart()
+        /// <summary>Quits and starts the game again over what it saved; the store gets its state before the game starts.</summary>
+        protected void Restart(Action store = null)
         {
-            var saved = Enum.GetNames(typeof(SaveKey)).Where(PlayerPrefs.HasKey).ToDictionary(k => k, k => PlayerPrefs.GetString(k));
+            var saved = Enum.GetNames(typeof(SaveKey)).Concat(new[] { "InAppPurchases" }).Where(PlayerPrefs.HasKey).ToDictionary(k => k, k => PlayerPrefs.GetString(k));
             EngineDriver.Reset();
             foreach (var pair in saved)
             {
                 PlayerPrefs.SetString(pair.Key, pair.Value);
             }
+            store?.Invoke();
             Load();
         }
 
         protected CarouselInteractionArea Area => Ui.GetOpenedWindow<MapWindow>().GetComponentInChildren<CarouselInteractionArea>();
+
+        protected const int Tutorial = 0, Town = 1, Industrial = 2;
+
+        /// <summary>The player turns the map's carousel to a location and taps it.</summary>
+        protected void SelectOnMap(int location)
+        {
+            EngineDriver.Step();
+            Area.Carousel.SetSelection(location);
+            Tap(Screen.width / 2f);
+        }
 
         /// <summary>The player's tap on the map's carousel.</summary>
         protected void Tap(float x)

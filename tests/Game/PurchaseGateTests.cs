@@ -22,21 +22,58 @@ namespace Game.Tests.Game
 
         private int[] Money => new[] { UserState.Wallet.Money.Coins, UserState.Wallet.Money.Ore };
 
-        [Fact]
-        public void PastTheFreeQuestsAnUnpaidGameNeedsThePurchaseWhichGrantsItsReward()
+        /// <summary>The validation server stand-in under the code's server name, on this machine.</summary>
+        private static ValidationServer StartValidation()
         {
-            Run(() => IAPManager.Instance.Inited);
-            Game.UpdatePurchaseInformation();
-            Assert.True(Game.IsNeedPurchaseForPlayingGame());
-            Assert.Equal(new[] { 0, 0 }, Money);
+            var server = new ValidationServer();
+            Environment.SetEnvironmentVariable(WWW.HostsSetting, "api.validation.example=" + server.Address);
+            return server;
+        }
 
-            Game.ReportPurchaseComplete();
+        public override void Dispose()
+        {
+            Environment.SetEnvironmentVariable(WWW.HostsSetting, null);
+            base.Dispose();
+        }
 
-            Assert.False(Game.IsNeedPurchaseForPlayingGame());
+        [Fact]
+        public void UnpaidIndustrialIsRefusedUntilAPromoPurchaseOfTheFullVersionGrantsItsRewardOnce()
+        {
+            using var server = StartValidation();
+            RunUntil(() => IAPManager.Instance.Inited);
+            SelectOnMap(Industrial);
+            EngineDriver.Run(30, 0.05f);
+            var unpaid = new[] { Game.Gameplay == null, UserState.GameProgressState.IsFullVersionPurchased };
+            var unpaidMoney = Money;
+
+            BillingPlugin.StartPromoPurchase(PurchaseManager.FullVersionProductId, "token-1");
+            server.MarkValid("token-1");
+            RunUntil(() => UserState.GameProgressState.IsFullVersionPurchased && !IAPManager.Instance.PurchaseInProgress);
+            SelectOnMap(Industrial);
+            Run(() => Game.Gameplay != null);
+
+            Assert.Equal(new[] { true, false }, unpaid);
+            Assert.Equal(new[] { 0, 0 }, unpaidMoney);
             Assert.Equal(new[] { 500, 50 }, Money);
             Assert.Equal(new[] { EntityIDs.Viktor, EntityIDs.Philipp }, Container.Resolve<UnlockController>().UnlockedEntities);
             Assert.True((bool)JObject.Parse(PlayerPrefs.GetString("GameProgressState"))["IsFullVersionPurchased"]);
             Assert.Equal(500, (int)JObject.Parse(PlayerPrefs.GetString("Wallet"))["Coins"]);
+            Assert.Equal(EntityIDs.Industrial, Game.Gameplay.LocationId);
+        }
+
+        [Fact]
+        public void AStoreThatOwnsTheFullVersionAtStartGrantsItsRewardOnceAcrossRestarts()
+        {
+            using var server = StartValidation();
+            server.MarkValid("token-2");
+            Restart(() => BillingPlugin.StartPromoPurchase(PurchaseManager.FullVersionProductId, "token-2"));
+            RunUntil(() => UserState.GameProgressState.IsFullVersionPurchased);
+            Restart(() => BillingPlugin.StartPromoPurchase(PurchaseManager.FullVersionProductId, "token-2"));
+            RunUntil(() => IAPManager.Instance.Inited);
+            EngineDriver.Run(10);
+
+            Assert.Equal(new[] { 500, 50 }, Money);
+            Assert.False(Game.IsNeedPurchaseForPlayingGame());
         }
 
         [Fact]
@@ -47,25 +84,6 @@ namespace Game.Tests.Game
 
             Assert.Null(Container.Resolve<PurchaseManager>().IsFullVersionPurchased());
             Assert.Equal("{\"CurrentSceneQuestId\": \"QUEST62\"}", PlayerPrefs.GetString("GameProgressState"));
-            Assert.False(Game.IsNeedPurchaseForPlayingGame());
-        }
-
-        [Fact]
-        public void AFullVersionBoughtInTheStoreIsGrantedOnce()
-        {
-            using var server = new ValidationServer();
-            Environment.SetEnvironmentVariable(WWW.HostsSetting, "api.validation.example=" + server.Address);
-            Run(() => IAPManager.Instance.Inited);
-            BillingPlugin.ApprovePurchase(PurchaseManager.FullVersionProductId, "token-1");
-            server.MarkValid("token-1");
-            IAPManager.Instance.LaunchPurchase(IAPManager.Instance.GetProducts().Single());
-            RunUntil(() => !IAPManager.Instance.PurchaseInProgress);
-            Environment.SetEnvironmentVariable(WWW.HostsSetting, null);
-
-            Game.UpdatePurchaseInformation();
-            Game.UpdatePurchaseInformation();
-
-            Assert.Equal(new[] { 500, 50 }, Money);
             Assert.False(Game.IsNeedPurchaseForPlayingGame());
         }
     }

@@ -13,10 +13,25 @@ namespace DRARITEC.Zenratia.Purchasing
     {
         public const string FullVersionProductId = "com.fenbemex.musicgirls.fullversion";
 
+        [Dependency]
+        public GameController GameController { get; set; }
+
+        /// <summary>
+        /// The store's answer reaches the game: once the store has answered, and whenever a purchase
+        /// succeeds or is restored, the game checks the full version. A purchase started in the store
+        /// goes on.
+        /// </summary>
         public void OnInjected()
         {
             var iap = IAPManager.Instance;
-            iap.PurchaseSucceeded += p => Debug.Log("[Purchase] Succeeded " + p.Id);
+            iap.InitSucceeded += () => GameController.UpdatePurchaseInformation();
+            iap.PurchaseSucceeded += p =>
+            {
+                Debug.Log("[Purchase] Succeeded " + p.Id);
+                GameController.UpdatePurchaseInformation();
+            };
+            iap.PurchaseRestored += p => GameController.UpdatePurchaseInformation();
+            iap.PromoPurchaseStarted += iap.ContinuePromoPurchase;
             iap.PurchaseCancelled += p => Debug.Log("[Purchase] Cancelled " + p.Id);
             iap.PurchaseFailed += p => Debug.Log("[Purchase] Failed " + p.Id);
             iap.Init(Application.identifier, new ProductInfo(FullVersionProductId, ProductType.NonConsumable));
