@@ -57,7 +57,65 @@ namespace Game.Tests.Game
             Assert.All(JArray.Parse(PlayerPrefs.GetString("PlayerQuests")), q => Assert.StartsWith("QUEST", (string)q["QuestId"]));
             Assert.Equal(EntityIDs.Industrial, UserState.CurrentLocationType);
             Assert.Null(Game.Gameplay);
-            Assert.DoesNotContain(EngineDriver.Log, l => l.Key == LogType.Exception);
+            Assert.DoesNotContain(EngineDriver.Log, l => l.Key == LogType.Error || l.Key == LogType.Exception);
+        }
+
+        private string Windows => string.Join(",", Ui.OpenedWindows.Select(w => w.WindowId));
+
+        /// <summary>The player waits for the tutorial's answers and presses "Yes".</summary>
+        private static void AnswerYes()
+        {
+            var yes = Object.FindObjectOfType<DialogView>().AnswerButtons[0];
+            Run(() => yes.gameObject.activeInHierarchy && yes.Button.interactable);
+            yes.Button.onClick.Invoke();
+        }
+
+        [Fact]
+        public void AnExitDuringTheTutorialsDialogTakesTheDialogDownAndTheNextTryIsAnsweredToTheWin()
+        {
+            var dialog = Object.FindObjectOfType<DialogView>();
+            SelectOnMap(Tutorial);
+            Run(() => dialog.AnswerButtons.All(b => b.gameObject.activeInHierarchy && b.Button.interactable));
+            Click(Ui.GetOpenedWindow(WindowId.GameHUD), "Exit");
+            EngineDriver.Run(20, 0.05f);
+            var shownOnMap = dialog.DialogButtons.Concat<AnimatedButton>(dialog.AnswerButtons).Count(b => b.gameObject.activeSelf);
+            var windowsOnMap = Windows;
+
+            SelectOnMap(Tutorial);
+            AnswerYes();
+            Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
+
+            Assert.Equal(0, shownOnMap);
+            Assert.Equal("MapWindow", windowsOnMap);
+            Assert.Equal(QuestIDs.QUEST2, UserState.CurrentSceneQuestId);
+            Assert.DoesNotContain(EngineDriver.Log, l => l.Key == LogType.Error || l.Key == LogType.Exception);
+        }
+
+        [Fact]
+        public void NextLevelAndTheMapKeepOneHudOverEachLevelAndNoneOverTheMapWithoutAnError()
+        {
+            var seen = new List<string>();
+            SelectOnMap(Tutorial);
+            AnswerYes();
+            foreach (var (button, location) in new[] { ("NextLevel", -1), ("Map", Town), ("Map", -1) })
+            {
+                Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
+                seen.Add(Windows);
+                Click(Ui.GetOpenedWindow<ResultWindow>(), button);
+                EngineDriver.Step(0.1f);
+                if (button == "Map")
+                {
+                    seen.Add(Windows);
+                }
+                if (location >= 0)
+                {
+                    SelectOnMap(location);
+                }
+            }
+
+            Assert.Equal(new[] { "GameHUD,ResultWindow", "GameHUD,ResultWindow", "MapWindow", "GameHUD,ResultWindow", "MapWindow" }, seen);
+            Assert.Equal(QuestIDs.QUEST62, UserState.CurrentSceneQuestId);
+            Assert.DoesNotContain(EngineDriver.Log, l => l.Key == LogType.Error || l.Key == LogType.Exception);
         }
 
         [Fact]

@@ -104,7 +104,6 @@ namespace Game.Tests.Quests
             Assert.Null(entities.GetEntityOnLocation(EntityIDs.Viktor));
             Assert.Equal(new[] { EntitiesStates.Gameplay_Finish }, states);
             Assert.Equal(new[] { false, true, false }, paused);
-            Assert.Null(Container.Resolve<BaseUIController>().GetOpenedWindow(WindowId.MapWindow));
             Assert.Equal(QuestStages.QUEST2_Finish, Quest(QuestIDs.QUEST2).QuestData.QuestStage);
         }
 

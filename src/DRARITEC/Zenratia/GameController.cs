@@ -246,6 +246,8 @@ namespace DRARITEC.Zenratia
     public void LoadLevel(EntityIDs locationId)
     {
       UiController.GetOpenedWindow<MapWindow>()?.Close();
+      // A level reached from another level's result (Next level) still has that level's HUD.
+      UiController.GetOpenedWindow<GameHudWindow>(false)?.Close();
       SendStartLevelStatistics();
 
       //если на сцене был уже несколько уровней

@@ -70,6 +70,7 @@ namespace DRARITEC.Zenratia.Wrappers
             if (_dialogView != null)
             {
                 _dialogView.DialogEnd -= OnDialogEnd;
+                _dialogView.HideDialog();
             }
         }
 

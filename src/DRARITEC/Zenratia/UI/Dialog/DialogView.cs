@@ -143,6 +143,22 @@ namespace DRARITEC.Zenratia.UI.Dialog
             StartCoroutine(ShowDialog(currentDialog.Btns.Count > 0));
         }
 
+        /// <summary>
+        /// Takes the line on screen down without an answer: the running show stops, and the bubble and
+        /// answers still up play their Hide. DialogEnd does not fire.
+        /// </summary>
+        public void HideDialog()
+        {
+            StopAllCoroutines();
+            SetAllButtonsInteractable(false);
+            DialogSetting.StopSoundDialog();
+            foreach (var button in _dialogButtons.Concat<AnimatedButton>(_answerButtons).Where(x => x.gameObject.activeSelf))
+            {
+                button.SetAnimatorParameter(AnimatorParameter.Hide);
+            }
+            CurrentDialogButton = null;
+        }
+
         public void SetAbilityButtonsInteractable(bool value)
         {
 
