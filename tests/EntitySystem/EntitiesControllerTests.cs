@@ -44,7 +44,7 @@ namespace Game.Tests.EntitySystem
         [Fact]
         public void SpawnsTheLocationAndNewEntitiesAndFindsThem()
         {
-            Assert.Equal(new[] { "spawned town", "spawned artem", "spawned kira" }, _events);
+            Assert.Equal(new[] { "spawned town", "spawned artem", "spawned kira", "spawned industrial" }, _events);
             Assert.Contains(EngineDriver.Log, l => l.Value == "Entity Artem with GUID artem is already on scene");
             Assert.Equal(new Vector3(1, 0, 0), Entity("artem").transform.localPosition);
 
@@ -62,7 +62,7 @@ namespace Game.Tests.EntitySystem
             Assert.Same(viktor, _controller.GetEntityOnLocation(EntityIDs.Viktor));
             Assert.Equal(4, _controller.GetEntitiesOnLocation(EntityType.Character).Count);
             Assert.Equal(2, _controller.GetEntitiesOnLocation(new[] { EntityIDs.Kira, EntityIDs.Gameplay }).Count);
-            Assert.Equal(new[] { "artem", "kira", viktor.BaseModel.EntitiyGuid, philipp.BaseModel.EntitiyGuid },
+            Assert.Equal(new[] { "artem", "kira", "industrial", viktor.BaseModel.EntitiyGuid, philipp.BaseModel.EntitiyGuid },
                 _controller.GetChildEntitiesOnLocation("town").Select(x => x.BaseModel.EntitiyGuid));
 
             var dummy = _controller.GetDummyObject(viktor.BaseModel);
@@ -81,10 +81,10 @@ namespace Game.Tests.EntitySystem
             Assert.Single(_controller.GetEntitiesOnLocation(EntityIDs.Viktor));
             _controller.KillEntitiesOnLocationOfType(EntityType.Character);
             EngineDriver.Step(0.1f);
-            Assert.Equal(new[] { "destroyed Viktor", "destroyed Kira", "destroyed Artem", "destroyed Viktor" }, _events.Skip(5));
+            Assert.Equal(new[] { "destroyed Viktor", "destroyed Kira", "destroyed Artem", "destroyed Viktor" }, _events.Skip(6));
 
             _controller.ValidateEntitiesOnLocation();
-            Assert.Equal(new[] { "town" }, _controller.LocationController.EntitiesOnLocation.Select(x => x.BaseModel.EntitiyGuid));
+            Assert.Equal(new[] { "town", "industrial" }, _controller.LocationController.EntitiesOnLocation.Select(x => x.BaseModel.EntitiyGuid));
             Assert.Same(Entity("town").BaseModel, _controller.GetEntityFromSave("town"));
             Assert.Null(_controller.GetEntityFromSave(EntityIDs.Kira));
 
@@ -109,7 +109,7 @@ namespace Game.Tests.EntitySystem
             _controller.ReportEntityInteracted(Entity("artem"), EntityInteractionType.Taps);
 
             Assert.Equal(new[] { "changed Gameplay_Finish", "start Gameplay_Finish", "finish Gameplay", "town entered by kira", "Taps artem" },
-                _events.Skip(4));
+                _events.Skip(5));
             Assert.NotNull(gameplay.GetComponent<EntityState>());
         }
 
@@ -121,7 +121,7 @@ namespace Game.Tests.EntitySystem
             _controller.KillEntityOnLocation("nobody");
             _controller.KillEntitiesOnLocation(EntityIDs.Artem, 3);
 
-            Assert.Equal(new[] { LogType.Error, LogType.Error, LogType.Error, LogType.Warning }, EngineDriver.Log.Skip(3).Select(l => l.Key));
+            Assert.Equal(new[] { LogType.Error, LogType.Error, LogType.Error, LogType.Warning }, EngineDriver.Log.Skip(4).Select(l => l.Key));
             Assert.Empty(_controller.GetEntitiesOnLocation(EntityIDs.Artem));
         }
     }

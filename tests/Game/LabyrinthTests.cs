@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using DRARITEC.EntitySystem;
 using DRARITEC.LabyrinthGenerator;
+using DRARITEC.UI;
+using DRARITEC.Zenratia.UI;
 using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
@@ -51,6 +54,28 @@ namespace Game.Tests.Game
             Assert.Equal(4, _labyrinth.Rooms.Count);
             AssertDoorToDoor();
             Assert.DoesNotContain(EngineDriver.Log, l => l.Key == LogType.Error || l.Key == LogType.Exception);
+        }
+
+        [Fact]
+        public void ALevelLoadPlacesItsLocationsRoomsWhichLeavingTheLevelTakesAway()
+        {
+            string Placed() => string.Join(",", Object.FindObjectsOfType<Room>().Select(r => r.RoomType));
+            var seen = new List<string>();
+            SelectOnMap(Town);
+            Run(() => Game.Gameplay != null);
+            seen.Add(Placed());
+            Click(Ui.GetOpenedWindow(WindowId.GameHUD), "Exit");
+            EngineDriver.Step();
+            seen.Add(Placed());
+            SelectOnMap(Town);
+            Run(() => Game.Gameplay != null);
+            seen.Add(Placed());
+            Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
+            Click(Ui.GetOpenedWindow<ResultWindow>(), "Map");
+            EngineDriver.Step();
+            seen.Add(Placed());
+
+            Assert.Equal(new[] { "Normal,Normal,Treasure,Boss", "", "Normal,Normal,Treasure,Boss", "" }, seen);
         }
 
         [Fact]

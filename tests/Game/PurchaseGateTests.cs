@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
 using DRARITEC.EntitySystem;
+using DRARITEC.LabyrinthGenerator;
 using DRARITEC.NodeQuestSystem.Quests;
 using DRARITEC.Purchasing;
 using DRARITEC.Zenratia;
 using DRARITEC.Zenratia.Purchasing;
+using DRARITEC.Zenratia.UI;
 using GooglePlayBilling;
 using Newtonsoft.Json.Linq;
 using PurchaseValidationServer;
@@ -59,6 +61,31 @@ namespace Game.Tests.Game
             Assert.True((bool)JObject.Parse(PlayerPrefs.GetString("GameProgressState"))["IsFullVersionPurchased"]);
             Assert.Equal(500, (int)JObject.Parse(PlayerPrefs.GetString("Wallet"))["Coins"]);
             Assert.Equal(EntityIDs.Industrial, Game.Gameplay.LocationId);
+        }
+
+        [Fact]
+        public void BoughtIndustrialIsWonAndSavedAndItsReplayTakesTheFreeGameLayout()
+        {
+            using var server = StartValidation();
+            RunUntil(() => IAPManager.Instance.Inited);
+            BillingPlugin.StartPromoPurchase(PurchaseManager.FullVersionProductId, "token-3");
+            server.MarkValid("token-3");
+            RunUntil(() => UserState.GameProgressState.IsFullVersionPurchased && !IAPManager.Instance.PurchaseInProgress);
+            SelectOnMap(Industrial);
+            Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
+            var saved = JObject.Parse(PlayerPrefs.GetString("GameProgressState"));
+            var savedMoney = JObject.Parse(PlayerPrefs.GetString("Wallet"));
+            Click(Ui.GetOpenedWindow<ResultWindow>(), "Map");
+            EngineDriver.Step(0.1f);
+            SelectOnMap(Industrial);
+            Run(() => Game.Gameplay != null);
+
+            Assert.Equal(new[] { "QUEST62" }, saved["CompletedQuests"].Select(q => (string)q));
+            Assert.Equal("QUEST62", (string)saved["CurrentSceneQuestId"]);
+            Assert.Equal(new[] { 780, 70 }, new[] { (int)savedMoney["Coins"], (int)savedMoney["Ore"] });
+            Assert.Equal(new[] { RoomTypes.Normal, RoomTypes.Normal, RoomTypes.Treasure, RoomTypes.Boss },
+                Container.Resolve<DRARITEC.LabyrinthGenerator.LabyrinthGenerator>().Rooms.Select(r => r.RoomType));
+            Assert.DoesNotContain(EngineDriver.Log, l => l.Key == LogType.Error || l.Key == LogType.Exception);
         }
 
         [Fact]

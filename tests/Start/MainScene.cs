@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 namespace Game.Tests.Start
 {
-    /// <summary>The scenes as the host registers them: the intro, MainScene whose objects wake after its installer, and the lightmaps of the Town.</summary>
+    /// <summary>The scenes as the host registers them: the intro, MainScene whose objects wake after its installer, and the lightmaps of the Town and the Industrial zone.</summary>
     internal static class MainScene
     {
         public static void Build()
@@ -29,6 +29,7 @@ namespace Game.Tests.Start
             SceneManager.Register("Intro", () => Object.Instantiate(Resources.Load<GameObject>("Intro/GameIntro")));
             SceneManager.Register("MainScene", Build);
             SceneManager.Register("LightmapsTown", () => { });
+            SceneManager.Register("LightmapsIndustrial", () => { });
         }
     }
 }

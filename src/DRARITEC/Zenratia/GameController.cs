@@ -88,6 +88,9 @@ namespace DRARITEC.Zenratia
     [Dependency]
     public ZenratiaStatisticsController StatisticsController { get; set; }
 
+    [Dependency]
+    public DRARITEC.LabyrinthGenerator.LabyrinthGenerator LabyrinthGenerator { get; set; }
+
     private float DefaultRewardMultiplyer = 1f;
     public float RewardMultiplyers { get; set; } = 1f;
 
@@ -248,6 +251,7 @@ namespace DRARITEC.Zenratia
       UiController.GetOpenedWindow<MapWindow>()?.Close();
       // A level reached from another level's result (Next level) still has that level's HUD.
       UiController.GetOpenedWindow<GameHudWindow>(false)?.Close();
+      LabyrinthGenerator.Clear();
       SendStartLevelStatistics();
 
       //если на сцене был уже несколько уровней
@@ -278,6 +282,7 @@ namespace DRARITEC.Zenratia
 
       Gameplay = SpawnGameplayEntity();
       Gameplay.LocationId = locationId;
+      LabyrinthGenerator.Generate(locationId);
 
       UiController.HideFader(null);
     }
@@ -366,6 +371,7 @@ namespace DRARITEC.Zenratia
     {
       Gameplay?.Kill();
       Gameplay = null;
+      LabyrinthGenerator.Clear();
 
       UnloadLightmapsScene();
       EntitiesController.ValidateEntitiesOnLocation();
