@@ -10,6 +10,7 @@ using DRARITEC.Zenratia.UI;
 using DRARITEC.Zenratia.UI.Dialog;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests.Game
@@ -115,6 +116,33 @@ namespace Game.Tests.Game
 
             Assert.Equal(new[] { "GameHUD,ResultWindow", "GameHUD,ResultWindow", "MapWindow", "GameHUD,ResultWindow", "MapWindow" }, seen);
             Assert.Equal(QuestIDs.QUEST62, UserState.CurrentSceneQuestId);
+            Assert.DoesNotContain(EngineDriver.Log, l => l.Key == LogType.Error || l.Key == LogType.Exception);
+        }
+
+        [Fact]
+        public void AfterTheTutorialTheDailyTaskStartsThroughThePreFightScreenAndItsRewardIsKeptWithTheWonLevel()
+        {
+            SelectOnMap(Tutorial);
+            AnswerYes();
+            Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
+            Click(Ui.GetOpenedWindow<ResultWindow>(), "Map");
+            EngineDriver.Step(0.1f);
+            Click(Ui.GetOpenedWindow<MapWindow>(), "Tasks");
+            var task = Ui.GetOpenedWindow<TasksWindow>().GetComponentsInChildren<Task>().Single();
+            var description = task.transform.Find("Description").GetComponent<Text>().text;
+
+            Click(task, "Start");
+            var opened = Windows;
+            Click(Ui.GetOpenedWindow<PreFightWindow>(), "Fight");
+            Run(() => Game.Gameplay != null);
+            var location = Game.Gameplay.LocationId;
+            Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
+
+            Assert.Equal("Patrol the town", description);
+            Assert.Equal("PreFightWindow", opened);
+            Assert.Equal(EntityIDs.Town, location);
+            Assert.Equal(QuestState.Finished, Container.Resolve<ZenratiaQuestSystem>().Quests.Single(q => q.QuestData.QuestId == QuestIDs.QUEST5).QuestData.QuestState);
+            Assert.Equal(320, (int)JObject.Parse(PlayerPrefs.GetString("Wallet"))["Coins"]);
             Assert.DoesNotContain(EngineDriver.Log, l => l.Key == LogType.Error || l.Key == LogType.Exception);
         }
 

@@ -134,6 +134,7 @@ namespace Game.Tests.GameUI
             var tasks = Ui.GetOpenedWindow<TasksWindow>();
             var daily = tasks.GetComponentsInChildren<Task>().Length;
             tasks.transform.Find("Quest").GetComponent<Toggle>().isOn = true;
+            EngineDriver.Step();
             var listed = tasks.GetComponentsInChildren<Task>();
             var task = listed.Single(t => t.transform.Find("Start").GetComponent<Button>().interactable);
             var shown = new[] { task.transform.Find("Description").GetComponent<Text>().text, task.transform.Find("Reward").GetComponent<Text>().text };
@@ -148,7 +149,7 @@ namespace Game.Tests.GameUI
             var hud = Ui.GetOpenedWindow(WindowId.GameHUD).GetComponentInChildren<Text>().text;
             Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
 
-            Assert.Equal(0, daily);
+            Assert.Equal(1, daily);
             Assert.Equal(3, listed.Length);
             Assert.Equal(new[] { "Fight the first battle in the town", "50" }, shown);
             Assert.Equal(new[] { WindowId.PreFightWindow }, opened);

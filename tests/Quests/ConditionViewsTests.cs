@@ -65,7 +65,7 @@ namespace Game.Tests.Quests
                 return ((SelectEntityIdCondition)conditions.Find(c => c.GetType() == typeof(SelectEntityIdCondition))).EntityId;
             });
 
-            Assert.Equal(new[] { EntityIDs.Town, EntityIDs.Town, EntityIDs.Town, EntityIDs.Industrial }, locations);
+            Assert.Equal(new[] { EntityIDs.Town, EntityIDs.Town, EntityIDs.Town, EntityIDs.Industrial, EntityIDs.Town }, locations);
         }
     }
 }

@@ -21,8 +21,8 @@ namespace Game.Tests.Quests
         [Fact]
         public void LoadsTheQuestCanvasesWhenItWakes()
         {
-            Assert.Equal(new[] { QuestIDs.QUEST1, QuestIDs.QUEST2, QuestIDs.QUEST3, QuestIDs.QUEST4, QuestIDs.QUEST23, QuestIDs.QUEST62 }, QuestSystem.QuestsCanvases.Select(c => c.QuestId).OrderBy(id => id));
-            Assert.Equal(5, QuestSystem.QuestModelKeeper.QuestModels.Count);
+            Assert.Equal(new[] { QuestIDs.QUEST1, QuestIDs.QUEST2, QuestIDs.QUEST3, QuestIDs.QUEST4, QuestIDs.QUEST23, QuestIDs.QUEST62, QuestIDs.QUEST5 }, QuestSystem.QuestsCanvases.Select(c => c.QuestId).OrderBy(id => id));
+            Assert.Equal(6, QuestSystem.QuestModelKeeper.QuestModels.Count);
             Assert.Empty(QuestSystem.Quests);
         }
 

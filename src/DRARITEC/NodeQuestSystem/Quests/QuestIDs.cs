@@ -11,6 +11,7 @@ namespace DRARITEC.NodeQuestSystem.Quests
         QUEST3,
         QUEST4,
         QUEST23,
-        QUEST62
+        QUEST62,
+        QUEST5
     }
 }

@@ -26,6 +26,8 @@ namespace DRARITEC.NodeQuestSystem.Quests
         public static QuestStages QUEST23_Finish = new QuestStages("QUEST23_Finish");
         public static QuestStages QUEST62_Start = new QuestStages("QUEST62_Start");
         public static QuestStages QUEST62_Finish = new QuestStages("QUEST62_Finish");
+        public static QuestStages QUEST5_Start = new QuestStages("QUEST5_Start");
+        public static QuestStages QUEST5_Finish = new QuestStages("QUEST5_Finish");
 
         [SerializeField, JsonProperty]
         private string _name;
