@@ -35,9 +35,7 @@ namespace Game.Tests.Game
                 Run(() => Game.Gameplay != null);
                 if (location == Tutorial)
                 {
-                    var yes = Object.FindObjectOfType<DialogView>().AnswerButtons[0];
-                    Run(() => yes.gameObject.activeInHierarchy && yes.Button.interactable);
-                    yes.Button.onClick.Invoke();
+                    AnswerYes();
                 }
                 Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
                 Click(Ui.GetOpenedWindow<ResultWindow>(), "Map");

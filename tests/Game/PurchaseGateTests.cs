@@ -32,6 +32,14 @@ namespace Game.Tests.Game
             return server;
         }
 
+        /// <summary>The store completes a promo purchase of the full version, which the test's own call approves.</summary>
+        private void BuyFullVersion(ValidationServer server, string token)
+        {
+            BillingPlugin.StartPromoPurchase(PurchaseManager.FullVersionProductId, token);
+            server.MarkValid(token);
+            RunUntil(() => UserState.GameProgressState.IsFullVersionPurchased && !IAPManager.Instance.PurchaseInProgress);
+        }
+
         public override void Dispose()
         {
             Environment.SetEnvironmentVariable(WWW.HostsSetting, null);
@@ -48,9 +56,7 @@ namespace Game.Tests.Game
             var unpaid = new[] { Game.Gameplay == null, UserState.GameProgressState.IsFullVersionPurchased };
             var unpaidMoney = Money;
 
-            BillingPlugin.StartPromoPurchase(PurchaseManager.FullVersionProductId, "token-1");
-            server.MarkValid("token-1");
-            RunUntil(() => UserState.GameProgressState.IsFullVersionPurchased && !IAPManager.Instance.PurchaseInProgress);
+            BuyFullVersion(server, "token-1");
             SelectOnMap(Industrial);
             Run(() => Game.Gameplay != null);
 
@@ -68,9 +74,7 @@ namespace Game.Tests.Game
         {
             using var server = StartValidation();
             RunUntil(() => IAPManager.Instance.Inited);
-            BillingPlugin.StartPromoPurchase(PurchaseManager.FullVersionProductId, "token-3");
-            server.MarkValid("token-3");
-            RunUntil(() => UserState.GameProgressState.IsFullVersionPurchased && !IAPManager.Instance.PurchaseInProgress);
+            BuyFullVersion(server, "token-3");
             SelectOnMap(Industrial);
             Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
             var saved = JObject.Parse(PlayerPrefs.GetString("GameProgressState"));

@@ -9,7 +9,6 @@ using DRARITEC.NodeQuestSystem.QuestActions.Actions;
 using DRARITEC.NodeQuestSystem.QuestActions.EntitySystem;
 using DRARITEC.NodeQuestSystem.Quests;
 using DRARITEC.NodeQuestSystem.Quests.Model;
-using DRARITEC.UI;
 using DRARITEC.Zenratia;
 using DRARITEC.Zenratia.Core.Saves;
 using UnityEngine;
