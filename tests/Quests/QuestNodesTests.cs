@@ -1,10 +1,13 @@
 using System.Linq;
 using DRARITEC.EntitySystem;
+using DRARITEC.EntitySystem.Components;
 using DRARITEC.NodeQuestSystem.Canvas;
+using DRARITEC.NodeQuestSystem.Data.Conditions;
 using DRARITEC.NodeQuestSystem.Data.EntitySystem;
 using DRARITEC.NodeQuestSystem.Nodes;
 using DRARITEC.NodeQuestSystem.Nodes.Actions;
 using DRARITEC.NodeQuestSystem.Nodes.Adders;
+using DRARITEC.NodeQuestSystem.Nodes.Conditions;
 using DRARITEC.NodeQuestSystem.Quests;
 using NodeEditorFramework;
 using UnityEngine;
@@ -80,6 +83,69 @@ namespace Game.Tests.Quests
                 Assert.Single(newDialog.dynamicConnectionPorts);
                 Assert.Equal(2, dialog.AdvancedKnobs.Count);
                 Assert.Equal(new[] { "Input 1", "Input 2" }, join.AdvancedKnobs.Select(k => k.KnobLabel));
+            }
+            finally
+            {
+                NodeEditor.curNodeCanvas = null;
+            }
+        }
+
+        [Fact]
+        public void TheGoToPointNodeAndConditionOfferTheWaypointsAndResetAnAnchorIndexPastTheWaypointsAnchors()
+        {
+            var town = EntitySystemTools.GetDataModelById(EntityIDs.Town);
+            town.Components.Add(ScriptableObject.CreateInstance<WaypointAnchorComponent>());
+            town.Components.Add(ScriptableObject.CreateInstance<WaypointAnchorComponent>());
+            try
+            {
+                var goTo = Node.Create<GoToPointNode>(null);
+                goTo.QuestData.Waypoint = EntityIDs.Town;
+                goTo.QuestData.WaypointNumber = 2;
+                goTo.NodeGUI();
+                var view = new GoToPointConditionView();
+                view.Init(new GoToPointCondition { Waypoint = EntityIDs.Town, WaypointNumber = 2 });
+                view.Refresh();
+
+                Assert.Equal(0, goTo.QuestData.WaypointNumber);
+                Assert.Equal(0, view.Condition.WaypointNumber);
+            }
+            finally
+            {
+                town.Components.RemoveAll(c => c is WaypointAnchorComponent);
+            }
+        }
+
+        [Fact]
+        public void AnAdvancedAdderLoadedWithoutInputsGetsOneFromItsAddButton()
+        {
+            var adder = ScriptableObject.CreateInstance<AdvancedAdderNode>();
+            GUILayout.PressedButton = "Add input knob";
+            adder.NodeGUI();
+
+            Assert.Equal("Input 1", Assert.Single(adder.AdvancedKnobs).KnobLabel);
+            Assert.Single(adder.dynamicConnectionPorts);
+        }
+
+        [Fact]
+        public void ADialogWithButtonsClosesItsGroupsAndDeletingItTakesItsButtonOutputsWithTheirConnections()
+        {
+            var canvas = Resources.Load<QuestSystemCanvasType>("Quests/QUEST1");
+            NodeEditor.curNodeCanvas = canvas;
+            try
+            {
+                var dialog = canvas.nodes.OfType<DialogNode>().Single();
+                var outputs = dialog.dynamicConnectionPorts.ToList();
+                var open = GUILayout.OpenGroups;
+                dialog.NodeGUI();
+                var openAfterDraw = GUILayout.OpenGroups;
+                GUILayout.PressedButton = "Delete";
+                dialog.NodeGUI();
+
+                Assert.Equal(open, openAfterDraw);
+                Assert.Empty(dialog.QuestData.Dialogs);
+                Assert.Equal(2, outputs.Count);
+                Assert.All(outputs, o => Assert.False(o.connected()));
+                Assert.Empty(dialog.dynamicConnectionPorts.Intersect(outputs));
             }
             finally
             {

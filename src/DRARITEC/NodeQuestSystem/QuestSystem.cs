@@ -255,8 +255,8 @@ namespace DRARITEC.NodeQuestSystem
             instance = new Quest();
             instance.QuestData = new QuestData() { QuestId = questCanvas.QuestId, QuestState = QuestState.InProgress };
             instance.QuestModel = QuestModelKeeper.QuestModels.FirstOrDefault(x => x.QuestId == questCanvas.QuestId);
-            // Added before actions are built, so a null return from a failed action still leaves
-            // this instance in _quests.
+            // Added before actions are built, so that the actions' Init finds it; a failed action
+            // takes it out again before null is returned.
             _quests.Add(instance);
 
             List<BaseQuestAction> baseQuestActions = new List<BaseQuestAction>();
@@ -292,6 +292,7 @@ namespace DRARITEC.NodeQuestSystem
                     else
                     {
                         Debug.LogError("QuestSystem: Action for node " + node.name + " is null!");
+                        _quests.Remove(instance);
                         return null;
                     }
                     baseQuestActions.Add(action);
@@ -348,12 +349,12 @@ namespace DRARITEC.NodeQuestSystem
 
             foreach (var questData in notFinishedQuests)
             {
-                // A missing canvas yields null here, which then goes to InitQuestAsync and fails
-                // when built.
+                // A missing canvas yields null here; that quest is not built, and StartQuest below
+                // logs it.
                 var initiedQuest = _questsInResources.FirstOrDefault(x => x.QuestId == questData.QuestId);
 
                 var questStarted = _quests.FirstOrDefault(x => x.QuestData.QuestId == questData.QuestId);
-                if (questStarted == null)
+                if (questStarted == null && initiedQuest != null)
                 {
                     initiedQuests.Add(InitQuestAsync(initiedQuest));    
                 }
@@ -381,12 +382,17 @@ namespace DRARITEC.NodeQuestSystem
             if (initiedQuest == null)
             {
                 // The callbacks capture initiedQuest: onNext assigns it before onCompleted reads
-                // it; if the canvas is missing neither runs and onComplete is never called.
+                // it; if the canvas is missing neither runs, and if the quest cannot be built it
+                // stays null, so onComplete is never called.
                 InitQuest(questId, q =>
                 {
                     initiedQuest = q;
                 }, () =>
                 {
+                    if (initiedQuest == null)
+                    {
+                        return;
+                    }
                     InvokeQuestExecution(initiedQuest, stage);
                     if (onComplete != null)
                     {

@@ -140,10 +140,10 @@ namespace DRARITEC.NodeQuestSystem.Nodes.Actions
         {
             for (int i = 0; i < QuestData.Dialogs[ind].Btns.Count; i++)
             {
-                // Only the last existing state is reused; every other index gets a new state, and
-                // a state is appended only when the list length equals i, so the list grows by at
-                // most one entry per missing index in order.
-                PopupSearchState<string> temp = _localizationSearchStatesBtns.Count - 1 == i
+                // An existing state is reused; a missing index gets a new state, which is appended
+                // only when the list length equals i, so the list grows by at most one entry per
+                // missing index in order.
+                PopupSearchState<string> temp = _localizationSearchStatesBtns.Count > i
                     ? _localizationSearchStatesBtns[i]
                     : new PopupSearchState<string>();
                 temp.UpdateState();
@@ -174,10 +174,14 @@ namespace DRARITEC.NodeQuestSystem.Nodes.Actions
 
             // With more than one button on the first dialog, each button draws its own output knob
             // inside DrawDataButtons, so the default knob and the Add Dialog button are skipped;
-            // the early return also skips EndVertical.
+            // the vertical group is closed before the early return.
             if (QuestData.Dialogs.Count > 0)
             {
-                if (QuestData.Dialogs[0].Btns.Count > 1) return;
+                if (QuestData.Dialogs[0].Btns.Count > 1)
+                {
+                    GUILayout.EndVertical();
+                    return;
+                }
             }
 
             AdvancedKnobs[0].Knob.SetPosition();
@@ -219,7 +223,7 @@ namespace DRARITEC.NodeQuestSystem.Nodes.Actions
                         if (dialog.Btns.Count > 0)
                         {
                             dialog.Btns.Clear();
-                            dynamicConnectionPorts.Clear();
+                            dynamicConnectionPorts.ToList().ForEach(DeleteConnectionPort);
                             _localizationSearchStatesBtns.Clear();
                             AdvancedKnobs.Clear();
                             AddKnods();
@@ -231,6 +235,7 @@ namespace DRARITEC.NodeQuestSystem.Nodes.Actions
                         _characterSearchState.RemoveAt(_indexDialog);
                         _localizationSearchState.RemoveAt(_indexDialog);
                         _selectedLocalizationKey.RemoveAt(_indexDialog);
+                        _indexDialog--;
                     }
                 }
             }
@@ -353,8 +358,9 @@ namespace DRARITEC.NodeQuestSystem.Nodes.Actions
                     if (AdvancedKnobs[i].IsButtonPressed)
                     {
                         RemoveInput(_indexDialog, i);
-                        // Lists were just shortened, so iteration stops here; the horizontal group
-                        // opened above is left without EndHorizontal this frame.
+                        // Lists were just shortened, so iteration stops here, after the horizontal
+                        // group opened above is closed.
+                        GUILayout.EndHorizontal();
                         break;
                     }
 

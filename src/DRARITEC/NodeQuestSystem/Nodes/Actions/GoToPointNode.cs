@@ -95,8 +95,8 @@ namespace DRARITEC.NodeQuestSystem.Nodes.Actions
             }
 
             RefreshWaypoints();
-            // _waypoints is never filled in this class, so the waypoint picker shows only if it
-            // gains entries elsewhere.
+            // Every entity id is offered as a waypoint, as the go-to-point condition offers them.
+            _waypoints = Enum.GetValues(typeof(EntityIDs)).Cast<EntityIDs>().ToList();
             _waypointSearchState.DisplayedOptions = _waypoints;
 
             _waypointAnchorSearchState.DisplayedOptions = GetDisplaydOptionsForWaypointAnchor();
@@ -248,6 +248,12 @@ namespace DRARITEC.NodeQuestSystem.Nodes.Actions
                 {
                     RTEditorGUI.Label(new GUIContent("Can't find waypoint entities"));
                 }
+            }
+            else
+            {
+                QuestData.WorldPosition.x = RTEditorGUI.FloatField(new GUIContent("World position X:"), QuestData.WorldPosition.x);
+                QuestData.WorldPosition.y = RTEditorGUI.FloatField(new GUIContent("World position Y:"), QuestData.WorldPosition.y);
+                QuestData.WorldPosition.z = RTEditorGUI.FloatField(new GUIContent("World position Z:"), QuestData.WorldPosition.z);
             }
         }
         

@@ -122,9 +122,11 @@ namespace DRARITEC.NodeQuestSystem.Nodes.Adders
 
         private void RecreateConnections()
         {
-            // With no dynamic ports there is nothing to restore.
+            // With no dynamic ports there is nothing to restore, but a node loaded without inputs
+            // still needs its list for the Add button.
             if (dynamicConnectionPorts == null || dynamicConnectionPorts.Count <= 0)
             {
+                AdvancedKnobs = AdvancedKnobs ?? new List<AdvancedKnob>();
                 return;
             }
 

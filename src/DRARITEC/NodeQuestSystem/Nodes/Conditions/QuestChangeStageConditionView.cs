@@ -106,9 +106,9 @@ namespace DRARITEC.NodeQuestSystem.Nodes.Conditions
             
             if (_selectedQuestModel != null && _selectedQuestModel.QuestId == Condition.QuestId && Condition.QuestStage != QuestStages.None)
             {
-                // The stage model is resolved again only when nothing is cached or the stage
-                // selection has just changed.
-                if (_selectedQuestStageModel == null || _questStageSearchState.IsSelectedItemChanged)
+                // The stage model is resolved again only when nothing is cached or the quest or
+                // stage selection has just changed.
+                if (_selectedQuestStageModel == null || _questStageSearchState.IsSelectedItemChanged || _questIdSearchState.IsSelectedItemChanged)
                 {
                     _selectedQuestStageModel = _selectedQuestModel.QuestStages.FirstOrDefault(x => x.QuestStage == Condition.QuestStage);   
                 }

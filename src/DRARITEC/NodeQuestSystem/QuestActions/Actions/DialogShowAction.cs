@@ -72,8 +72,8 @@ namespace DRARITEC.NodeQuestSystem.QuestActions.Actions
             SelectionConnection(QuestSystem.Quests.Find(q => q.QuestData.QuestId == Quest.QuestData.QuestId)
                 .QuestActions);
             // When the next node can pause, the pause is left on and the flag hands it over
-            // instead of unpausing.
-            if (NexAction.BaseNode is IPauseableNode)
+            // instead of unpausing; a last step has no next node and unpauses.
+            if (NexAction?.BaseNode is IPauseableNode)
                 PauseController.IsJustUnpause = true;
             else
             {

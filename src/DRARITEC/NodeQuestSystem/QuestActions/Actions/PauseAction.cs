@@ -35,8 +35,8 @@ namespace DRARITEC.NodeQuestSystem.QuestActions.Actions
                 return;
             Debug.Log("Pause Action");
             // Only an unpause followed by a pauseable node is deferred; the next node then keeps
-            // the game paused instead.
-            bool isNextActionPausePossible = NexAction.BaseNode is IPauseableNode && !QuestData.IsPause;
+            // the game paused instead. A last step has no next node, so its pause is applied.
+            bool isNextActionPausePossible = NexAction?.BaseNode is IPauseableNode && !QuestData.IsPause;
             // Sends no repeat pause when one is already in effect from the step before.
             if (!PauseController.IsJustUnpause || !QuestData.IsPause)
                 if(!isNextActionPausePossible)

@@ -12,7 +12,7 @@ using UnityEngine;
 namespace DRARITEC.NodeQuestSystem.QuestActions.Actions
 {
     /// <summary>
-    /// Unlocks one entity and finishes.
+    /// Unlocks the listed entities and finishes.
     /// </summary>
     public class UnlockEntityAction : QuestAction<UnlockQuestData, UnlockEntityNode>, IAsyncQuestAction
     {
@@ -35,8 +35,10 @@ namespace DRARITEC.NodeQuestSystem.QuestActions.Actions
             base.Execute();
             if (Quest.IsPaused)
                 return;
-            // Only the first entry is unlocked; an empty list throws.
-            UnlockController.Unlock(QuestData.EntitiesToUnlock[0]);
+            foreach (var entity in QuestData.EntitiesToUnlock)
+            {
+                UnlockController.Unlock(entity);
+            }
             OnAsyncOperationComplete();
         }
 

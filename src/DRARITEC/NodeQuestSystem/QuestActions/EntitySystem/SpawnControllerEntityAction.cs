@@ -4,6 +4,7 @@ using DRARITEC.NodeQuestSystem.Data.EntitySystem;
 using DRARITEC.NodeQuestSystem.Nodes;
 using NodeEditorFramework;
 using System.Collections.Generic;
+using System.Linq;
 using UnityDI;
 using UnityEngine;
 
@@ -64,9 +65,9 @@ namespace DRARITEC.NodeQuestSystem.QuestActions.EntitySystem
                     // Asks each spawner for exactly 1 item; any other result only logs an error.
                     int spawnedItem = (spawner as ISpawnerController).SpawnItems(QuestData.EntityToSpawn, 1);
                     Vector3 spawnOverPosition = Vector3.zero;
-                    // Looks up by EntityToSpawn, so with several such entities on the location the
-                    // same one may be repositioned each time.
-                    BaseEntityController entity = EntitiesController.GetEntityOnLocation(QuestData.EntityToSpawn);
+                    // A spawned entity is added last to the location's list, so the last one with
+                    // EntityToSpawn is the one this spawner has just made.
+                    BaseEntityController entity = EntitiesController.GetEntitiesOnLocation(QuestData.EntityToSpawn).LastOrDefault();
 
                     // Target priority: entity id, then GameObject name, else the world origin.
                     if (QuestData.SpawnOverEntityId != EntityIDs.None)
@@ -91,8 +92,12 @@ namespace DRARITEC.NodeQuestSystem.QuestActions.EntitySystem
                         }
                     }
 
-                    // Example: target at (2,0,5) with offset (0,1,0) gives (2,1,5).
-                    entity.transform.position = spawnOverPosition + QuestData.PositionOffset;
+                    // Example: target at (2,0,5) with offset (0,1,0) gives (2,1,5). Nothing is
+                    // moved when nothing was spawned.
+                    if (spawnedItem == 1)
+                    {
+                        entity.transform.position = spawnOverPosition + QuestData.PositionOffset;
+                    }
 
                     if (spawnedItem != 1)
                     {
