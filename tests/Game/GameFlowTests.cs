@@ -50,5 +50,19 @@ namespace Game.Tests.Game
             Assert.Null(Ui.GetOpenedWindow(WindowId.GameHUD));
             Assert.NotNull(Ui.GetOpenedWindow(WindowId.MapWindow));
         }
+
+        [Fact]
+        public void TheNextLevelAfterAWinPlaysWithItsLightmaps()
+        {
+            Game.StartLevel(EntityIDs.Town);
+            Run(() => Ui.GetOpenedWindow<ResultWindow>() != null);
+            var won = Game.Gameplay;
+            Click(Ui.GetOpenedWindow<ResultWindow>(), "NextLevel");
+            Run(() => Game.Gameplay != null && Game.Gameplay != won);
+            EngineDriver.Step(0.1f);
+
+            Assert.Equal(QuestIDs.QUEST23, UserState.CurrentSceneQuestId);
+            Assert.Equal(new[] { "LightmapsTown" }, Lightmaps);
+        }
     }
 }

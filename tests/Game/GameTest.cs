@@ -90,6 +90,9 @@ namespace Game.Tests.Game
             Assert.True(EngineDriver.RunUntil(done, 400, 0.05f));
         }
 
+        /// <summary>The loaded lightmaps scenes.</summary>
+        protected static string[] Lightmaps => Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name).Where(n => n.StartsWith("Lightmaps")).ToArray();
+
         protected static void Click(Component window, string button)
         {
             window.transform.Find(button).GetComponent<Button>().onClick.Invoke();

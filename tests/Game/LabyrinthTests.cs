@@ -78,13 +78,21 @@ namespace Game.Tests.Game
             Assert.Equal(new[] { "Normal,Normal,Treasure,Boss", "", "Normal,Normal,Treasure,Boss", "" }, seen);
         }
 
+        /// <summary>The side of the room's door that holds the bridge to the next room.</summary>
+        private DoorSides Exit(int room) => _labyrinth.Rooms[room].Doors.Single(d => d.transform.Find("SafeBridge(Clone)") != null).DoorSide;
+
         [Fact]
-        public void AMiddleRoomNeverRepeatsThePrefabOfTheRoomBeforeIt()
+        public void AMiddleRoomNeverRepeatsThePrefabOfTheRoomBeforeItNorFacesBackOnceTheChainTurns()
         {
             for (var i = 0; i < 30; i++)
             {
                 _labyrinth.Generate(EntityIDs.Town);
                 Assert.NotEqual(_labyrinth.Rooms[1].name, _labyrinth.Rooms[2].name);
+                var prefab = Resources.Load<Room>("Platforms/Town/" + _labyrinth.Rooms[2].name.Replace("(Clone)", ""));
+                if (Exit(1) != Exit(0))
+                {
+                    Assert.DoesNotContain(prefab.Doors, d => d.DoorSide == Exit(0).GetOppositeSide());
+                }
                 _labyrinth.Clear();
             }
         }

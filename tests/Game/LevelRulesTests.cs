@@ -52,6 +52,7 @@ namespace Game.Tests.Game
             Click(result, "NextLevel");
             Run(() => Level != null && Level.IsCurrentlyRunning);
             Assert.Equal(QuestIDs.QUEST2, UserState.CurrentSceneQuestId);
+            Assert.Equal(new[] { "LightmapsTown" }, Lightmaps);
         }
 
         [Fact]

@@ -158,6 +158,7 @@ namespace Game.Tests.GameUI
             Assert.Null(Ui.GetOpenedWindow<PreFightWindow>());
             Assert.Equal(new[] { "Town", "Town" }, new[] { hud, Game.Gameplay.LocationId.ToString() });
             Assert.Equal(QuestIDs.QUEST23, UserState.CurrentSceneQuestId);
+            Assert.Single(UserState.PlayerQuests, q => q.QuestId == QuestIDs.QUEST2);
             Assert.DoesNotContain(EngineDriver.Log, l => l.Key == LogType.Exception);
         }
     }

@@ -187,8 +187,6 @@ namespace DRARITEC.Zenratia
     private void OnLevelComplete()
     {
       
-      UnlockController.CommitTransaction();
-
       Gameplay.Hero.SetAnimationHero("Win", true);
 
       // The reward, quest advance, commits and save all run only once the hero's win animation
@@ -214,10 +212,11 @@ namespace DRARITEC.Zenratia
               UpdateCurrentLocationType();
             }
 
-            // Progress and wallet are committed before saving, so the save writes the committed
-            // state; a failed or aborted level reverts to this point instead.
+            // Progress, wallet and unlocks are committed before saving, so the save writes the
+            // committed state; a failed or aborted level reverts to this point instead.
             UserState.GameProgressState.Commit();
             UserState.Wallet.Commit();
+            UnlockController.CommitTransaction();
             SaveAfterSceneComplete();
 
             EntitiesController.ValidateEntitiesOnLocation();
@@ -239,6 +238,7 @@ namespace DRARITEC.Zenratia
       QuestSystem.AbortCurrentQuest();
 
       EntitiesController.ValidateEntitiesOnLocation();
+      UnloadLightmapsScene();
 
       var window = UiController.OpenWindow<ResultWindow>(WindowId.ResultWindow);
       window.LocationId = Gameplay.LocationId;
@@ -260,8 +260,9 @@ namespace DRARITEC.Zenratia
         Gameplay.Kill();
         Gameplay = null;
         // The previous Gameplay was just killed, so the new one is spawned on the next frame
-        // instead of in the same one; the lightmaps scene from the first level stays loaded and is
-        // not loaded again here.
+        // instead of in the same one; the previous level's result unloaded its lightmaps scene, so
+        // this level's is loaded again.
+        LoadLightmaps(locationId);
         Observable.NextFrame().Subscribe(_=>
         {
           SpawnGamePlay(locationId);
@@ -269,8 +270,8 @@ namespace DRARITEC.Zenratia
       }
       else
       {
-        // Only the first level in a run loads the lightmaps scene additively; it is unloaded on
-        // completion or on return to the main menu.
+        // Each level loads its lightmaps scene additively; it is unloaded on completion, on
+        // defeat or on return to the main menu.
         LoadLightmaps(locationId);
         SpawnGamePlay(locationId);
       }
@@ -421,10 +422,9 @@ namespace DRARITEC.Zenratia
 
     private void GiveReward(LevelComplitingReward reward)
     {
-      // The multiplier is truncated to an int before multiplying, so a multiplier of 1.5 pays like
-      // 1 and 0.9 pays nothing: with 100 coins, 1.5 gives 100 and 0.9 gives 0.
-      var coins = reward.Coins * (int) RewardMultiplyers;
-      var ore = reward.Ore * (int) RewardMultiplyers;
+      // The product is truncated to an int: with 100 coins, 1.5 gives 150 and 0.9 gives 90.
+      var coins = (int) (reward.Coins * RewardMultiplyers);
+      var ore = (int) (reward.Ore * RewardMultiplyers);
       UserState.Wallet.AddCoins(coins);
       UserState.Wallet.AddOre(ore);
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using Sidema.CarouselPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -58,9 +59,8 @@ namespace DRARITEC.Zenratia.UI
             
             var ray = _carouselCamera.ScreenPointToRay(eventData.position);
             Debug.DrawRay(ray.origin, ray.direction);
-            // Hits are not ordered by distance, so the first LocationObjClick found is selected,
-            // not necessarily the nearest.
-            var castedHits = Physics.RaycastAll(ray);
+            // Hits are taken nearest first, so the nearest LocationObjClick is selected.
+            var castedHits = Physics.RaycastAll(ray).OrderBy(h => h.distance);
             foreach (var hit in castedHits)
             {
                 var location = hit.transform.GetComponent<LocationObjClick>();

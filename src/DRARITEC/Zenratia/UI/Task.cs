@@ -82,9 +82,9 @@ namespace DRARITEC.Zenratia.UI
         {
             UserState.GameProgressState.CurrentLocationType = _locationQuest;
 
-            // Contains relies on QuestData equality, so a player entry that differs in stage or
-            // state from the fresh entry can be added a second time.
-            if (!UserState.PlayerQuests.Contains(_questData))
+            // The fresh entry is added only when the player has no unfinished entry of this quest,
+            // so a quest in progress keeps its one entry; a finished one gets a fresh entry.
+            if (!UserState.PlayerQuests.Exists(q => q.QuestId == _questData.QuestId && q.QuestState != QuestState.Finished))
             {
                 UserState.PlayerQuests.Add(_questData);
             }
