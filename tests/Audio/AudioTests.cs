@@ -31,6 +31,8 @@ namespace Game.Tests.Audio
             var audio = SpawnAudio();
             Assert.NotNull(audio);
             Assert.Null(Object.FindObjectOfType<SoundController>());
+            Assert.Same(audio, SpawnAudio());
+            Assert.Single(Object.FindObjectsOfType<MasterAudio>());
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using DRARITEC.EntitySystem;
 using DRARITEC.EntitySystem.States;
+using Game.Tests.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,24 @@ namespace Game.Tests.EntitySystem
             Assert.Null(EntitySystemTools.GetDataModelById(EntityIDs.None));
             Assert.Equal(new[] { EntitiesStates.Gameplay_Finish }, EntitySystemTools.GetEntityStates(EntityIDs.Gameplay));
             Assert.Equal(typeof(EntityState), EntitySystemTools.GetStateComponentType(EntityIDs.Gameplay, EntitiesStates.Gameplay_Finish));
+            Assert.Null(EntitySystemTools.GetStateComponentType(EntityIDs.None, EntitiesStates.Gameplay_Finish));
+        }
+
+        [Fact]
+        public void ATypeWithoutItsModelAssetIsPassedOverInTheLookup()
+        {
+            EntitySystemTools.ForceCache(new EntityType[0]);
+            try
+            {
+                using (new TempResources(("EntitySystem/GameplayModel.json", "{\"EntitiesModels\": [{\"EntityId\": \"Gameplay\"}]}")))
+                {
+                    Assert.Equal(EntityIDs.Gameplay, EntitySystemTools.GetDataModelById(EntityIDs.Gameplay).EntityId);
+                }
+            }
+            finally
+            {
+                EntitySystemTools.ForceCache(new EntityType[0]);
+            }
         }
     }
 }

@@ -74,6 +74,24 @@ namespace Game.Tests.UI
         }
 
         [Fact]
+        public void AnIdOpenedAgainShowsBlocksAndHidesTheNewWindow()
+        {
+            var blocked = new List<BaseWindow>();
+            _ui.WindowBlocked += (w, b) => blocked.Add(w);
+            _ui.VisibilityRules = true;
+            var first = _ui.OpenWindow(WindowId.MapWindow);
+            var second = _ui.OpenWindow(WindowId.MapWindow);
+            Assert.True(first.IsWindowHided);
+            Assert.False(second.IsWindowHided);
+
+            _ui.VisibilityRules = false;
+            _ui.BlockOnOpen = _ui.HideOnOpen = true;
+            var third = _ui.OpenWindow(WindowId.MapWindow);
+            Assert.True(third.IsWindowHided);
+            Assert.Equal(new[] { third }, blocked);
+        }
+
+        [Fact]
         public void VisibilityRulesShowTheTopWindowAndPopupOverAShade()
         {
             _ui.VisibilityRules = true;

@@ -6,6 +6,8 @@ namespace DRARITEC.Audio
     {
         #region private fields
 
+        private static GameObject _spawned;
+
         [SerializeField]
         private GameObject _soundControllerPrefab;
 
@@ -15,9 +17,13 @@ namespace DRARITEC.Audio
 
         public void Awake()
         {
-            // The spawned audio object is kept across scene loads; each Awake of this component
-            // spawns one more.
-            DontDestroyOnLoad(Instantiate(_soundControllerPrefab));
+            // The spawned audio object is kept across scene loads, so a later load of this scene
+            // spawns none while it lives.
+            if (_spawned == null)
+            {
+                _spawned = Instantiate(_soundControllerPrefab);
+                DontDestroyOnLoad(_spawned);
+            }
         }
 
         #endregion

@@ -76,6 +76,11 @@ namespace DRARITEC.EntitySystem
         {
             EntitiesModelKeeper keeper = GetResource(type);
             List<EntityIDs> ids = new List<EntityIDs>();
+            if (keeper == null)
+            {
+                return ids;
+            }
+
             // Entries with EntityId None are skipped so placeholder rows never appear as IDs.
             foreach (EntityDataModel dataModel in keeper.EntitiesModels.Where(x => x.EntityId != EntityIDs.None))
             {
@@ -142,7 +147,7 @@ namespace DRARITEC.EntitySystem
 
                 // The first type in declaration order that holds the ID wins; null is returned
                 // when none does.
-                EntityDataModel model = GetResource(allType).EntitiesModels
+                EntityDataModel model = GetResource(allType)?.EntitiesModels
                     .FirstOrDefault(x => x.EntityId == entityId);
 
                 if (model != null)
@@ -210,6 +215,10 @@ namespace DRARITEC.EntitySystem
             }
 
             EntityDataModel dataModel =GetDataModelById(entityId);
+            if (dataModel == null)
+            {
+                return null;
+            }
 
             // Entity name required
             string state = entitiesState.ToString()

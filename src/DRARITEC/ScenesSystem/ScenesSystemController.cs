@@ -47,14 +47,15 @@ namespace DRARITEC.ScenesSystem
         {
             return Observable.Create<Unit>((observer) =>
             {
-                // Looked up on every call; a missing empty scene or target logs an error and the
-                // observable neither emits nor completes, so subscribers are left waiting.
+                // Looked up on every call; a missing empty scene or target logs an error and ends the
+                // observable with that error.
                 var emptySceneModel =
                     ScenesModelKeeper.LocationModels.FirstOrDefault(x => x.SceneId == EmptySceneId);
 
                 if (emptySceneModel == null)
                 {
                     Debug.LogError($"Can't find Empty Scene model with id {EmptySceneId}");
+                    observer.OnError(new Exception($"Can't find Empty Scene model with id {EmptySceneId}"));
                     return Disposable.Empty;
                 }
 
@@ -63,6 +64,7 @@ namespace DRARITEC.ScenesSystem
                 if (sceneModel == null)
                 {
                     Debug.LogError($"Can't find model with id {sceneId}");
+                    observer.OnError(new Exception($"Can't find model with id {sceneId}"));
                     return Disposable.Empty;
                 }
 

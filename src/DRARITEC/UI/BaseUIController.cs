@@ -161,11 +161,11 @@ namespace DRARITEC.UI {
 
       //Block/Hide.
       if (BlockOnOpen) {
-        BlockWindow(windowId, true);
+        window.Block(true);
       }
 
       if (HideOnOpen) {
-        HideWindow(windowId, true);
+        window.Hide(true);
       }
       return window;
     }
@@ -298,11 +298,11 @@ namespace DRARITEC.UI {
       }
 
       if (LastWindow != null && !IsCovered(LastWindow)) {
-        HideWindow(LastWindow.WindowId, false);
+        LastWindow.Hide(false);
       }
 
       if (LastPopup != null && !IsCovered(LastPopup)) {
-        HideWindow(LastPopup.WindowId, false);
+        LastPopup.Hide(false);
         OpenPopupFader();
       }
     }
