@@ -22,6 +22,13 @@ namespace Game.Tests.Generic
             public float Scale { get; set; }
         }
 
+        public class Limits
+        {
+            public int? Count;
+            public Level? Level { get; set; }
+            public float? Scale { get; set; }
+        }
+
         [Fact]
         public void StringIdsAreTrimmedCaseInsensitiveAndShared()
         {
@@ -52,6 +59,17 @@ namespace Game.Tests.Generic
             ReflectionUtils.DumpObjectToDictionary(settings, ref dump);
             Assert.Equal("High", dump["Level"]);
             Assert.False(dump.ContainsKey("Cache"));
+        }
+
+        [Fact]
+        public void NullableMembersFillFromDictionary()
+        {
+            var limits = new Limits();
+            ReflectionUtils.InitObjectFromDictionary(limits, new Dictionary<string, string>
+            {
+                { "Count", "3" }, { "Level", "High" }, { "Scale", "0.5" }
+            });
+            Assert.Equal(new object[] { 3, Level.High, 0.5f }, new object[] { limits.Count, limits.Level, limits.Scale });
         }
 
         [Fact]

@@ -54,6 +54,12 @@ namespace Game.Tests.Generic
             throttler.HandleEvent(3);
             throttler.HandleEvent(4);
             Assert.Equal(new[] { 3 }, got);
+
+            var plain = new EventThrottler(1f);
+            plain.Update(1f);
+            plain.Dispatched += () => { got.Add(got.Count); if (got.Count < 4) plain.HandleEvent(); };
+            plain.HandleEvent();
+            Assert.Equal(new[] { 3, 1 }, got);
         }
 
         [Fact]

@@ -20,6 +20,7 @@ namespace Game.Tests.Generic
             Assert.Equal("[('a', '2'), ('b', '3')]", dict.ShowAsString());
             Assert.Equal(2, dict.Fetch("a"));
             Assert.Equal("b", dict.GetKeyByValue(3));
+            Assert.Equal("y", new Dictionary<string, string> { { "x", null }, { "y", "v" } }.GetKeyByValue("v"));
             Assert.Throws<KeyNotFoundException>(() => dict.Fetch("a"));
 
             var lists = new Dictionary<string, List<int>>();
@@ -49,7 +50,11 @@ namespace Game.Tests.Generic
             Assert.True(" \t".IsBlank());
             Assert.Equal("Name", "ValidateName".TrimStart("Validate"));
             Assert.Equal("a,b", new[] { "a" }.Append("b").ShowAsString(","));
+            Assert.Equal(7, Parts.None.FullFlags());
         }
+
+        [Flags]
+        private enum Parts { None = 0, A = 1, B = 2, C = 4 }
 
         [Fact]
         public void MonadsPassNullAlong()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using DRARITEC.Generic;
 using DRARITEC.Generic.Extensions;
@@ -24,6 +25,18 @@ namespace Game.Tests.Generic
             Assert.Equal(3, random.Range(0, 5, i => i == 3 ? 2 : 0));
             Assert.Equal(Suit.Clubs, random.Enum<Suit>(s => s == Suit.Clubs ? 1 : 0));
             Assert.Equal(1, random.ElementIndex(new[] { 9, 8, 7 }, x => x == 8 ? 1 : 0));
+        }
+
+        [Fact]
+        public void ShufflesGiveEveryOrderAlike()
+        {
+            var whole = Enumerable.Range(0, 30000).Select(_ => { var l = new List<int> { 1, 2, 3 }; l.Shuffle(); return string.Concat(l); });
+            var part = Enumerable.Range(0, 30000).Select(_ => { var l = new List<int> { 0, 1, 2, 3 }; l.Shuffle(1, 4); return string.Concat(l); });
+            foreach (var orders in new[] { whole.GroupBy(o => o).ToList(), part.GroupBy(o => o).ToList() })
+            {
+                Assert.Equal(6, orders.Count);
+                Assert.All(orders, g => Assert.InRange(g.Count(), 4650, 5350));
+            }
         }
 
         [Fact]

@@ -22,7 +22,8 @@ namespace DRARITEC.BuildUtils
 				string value;
 				if (!dict.TryGetValue(fi.Name, out value))
 					continue;
-				var fiType = fi.FieldType;
+				// A nullable member with a value is read as its underlying type.
+				var fiType = value != null ? Nullable.GetUnderlyingType(fi.FieldType) ?? fi.FieldType : fi.FieldType;
 				if (fiType.IsEnum)
 				{
 					// Starts from the type's default, so a failed parse leaves that default in the
@@ -50,7 +51,7 @@ namespace DRARITEC.BuildUtils
 				string value;
 				if (!dict.TryGetValue(pi.Name, out value))
 					continue;
-				var pInfoType = pi.PropertyType;
+				var pInfoType = value != null ? Nullable.GetUnderlyingType(pi.PropertyType) ?? pi.PropertyType : pi.PropertyType;
 				if (pInfoType.IsEnum)
 				{
 					object objValue = CreateTypeInstance(pInfoType);

@@ -115,9 +115,8 @@ namespace DRARITEC.Generic {
 
 		public override bool Equals(object obj)
 		{
-			// A non-FloatRange argument throws InvalidCastException here rather than returning
-			// false.
-			var r = (FloatRange)obj;
+			// A non-FloatRange argument gives null here, so it is not equal.
+			var r = obj as FloatRange;
 			if (r == null)
 				return false;
 			return _lower == r.Lower && _upper == r.Upper;

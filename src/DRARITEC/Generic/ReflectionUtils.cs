@@ -34,7 +34,8 @@ namespace DRARITEC.Generic
 				// ignored.
 				if (dict.TryGetValue(field.Name, out value))
 				{
-					var fieldType = field.FieldType;
+					// A nullable member with a value is read as its underlying type.
+					var fieldType = value != null ? Nullable.GetUnderlyingType(field.FieldType) ?? field.FieldType : field.FieldType;
 					if (fieldType.IsEnum)
 					{
 						// If parsing fails the member is still written, and gets the enum's zero
@@ -64,7 +65,7 @@ namespace DRARITEC.Generic
 				string value;
 				if (dict.TryGetValue(prop.Name, out value))
 				{
-					var propType = prop.PropertyType;
+					var propType = value != null ? Nullable.GetUnderlyingType(prop.PropertyType) ?? prop.PropertyType : prop.PropertyType;
 					if (propType.IsEnum)
 					{
 						var enumObject = CreateTypeInstance(propType);

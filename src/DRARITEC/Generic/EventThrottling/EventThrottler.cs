@@ -42,10 +42,9 @@ namespace DRARITEC.Generic.EventThrottling
             if (!CanDispatch)
                 return;
             // The timer resets even with no subscribers, so an event counts as dispatched anyway.
-            Dispatched.Dispatch();
-            // Reset comes after the dispatch, so a handler that raises the event again is still
-            // let through once more.
+            // Reset comes before the dispatch, so a handler that raises the event again is dropped.
             ElapsedTime = 0;
+            Dispatched.Dispatch();
         }
     }
 
@@ -61,8 +60,8 @@ namespace DRARITEC.Generic.EventThrottling
         {
             if (!CanDispatch)
                 return;
-            Dispatched.Dispatch(payload);
             ElapsedTime = 0;
+            Dispatched.Dispatch(payload);
         }
     }
 
@@ -78,8 +77,8 @@ namespace DRARITEC.Generic.EventThrottling
         {
             if (!CanDispatch)
                 return;
-            Dispatched.Dispatch(payload1, payload2);
             ElapsedTime = 0;
+            Dispatched.Dispatch(payload1, payload2);
         }
     }
 }

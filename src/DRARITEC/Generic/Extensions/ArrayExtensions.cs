@@ -29,7 +29,7 @@ namespace DRARITEC.Generic.Extensions
         }
 
         /// <summary>
-        /// Each slot is swapped with a position drawn from the whole array, not only from the rest.
+        /// Each slot is swapped with a position drawn from the rest of the array, itself included.
         /// </summary>
         public static void Shuffle<T>(this T[] arr)
         {
@@ -37,7 +37,7 @@ namespace DRARITEC.Generic.Extensions
             for (var i = 0; i < arr.Length; i++)
             {
                 tmp = arr[i];
-                var index = RandomUtils.Next(arr.Length);
+                var index = RandomUtils.Range(i, arr.Length);
                 arr[i] = arr[index];
                 arr[index] = tmp;
             }
@@ -55,9 +55,9 @@ namespace DRARITEC.Generic.Extensions
             for (var i = startIndex1; i < endIndex1; i++)
             {
                 tmp = arr[i];
-                // Range draws from start inclusive to end exclusive, so swaps stay inside the
-                // clamped range.
-                var randomIndex = RandomUtils.Range(startIndex1, endIndex1);
+                // Range draws from i inclusive to end exclusive, so swaps stay inside the rest of
+                // the clamped range.
+                var randomIndex = RandomUtils.Range(i, endIndex1);
                 arr[i] = arr[randomIndex];
                 arr[randomIndex] = tmp;
             }

@@ -42,9 +42,9 @@ namespace DRARITEC.Generic.Extensions
             {
                 throw new KeyNotFoundException("Just kidding, value is not found: " + value);
             }
-            // With several keys holding the value, the first in enumeration order is returned; a
-            // null value stored in the dictionary makes Equals throw on that entry.
-            return dict.ToList().FirstOrDefault(kvp => kvp.Value.Equals(value)).Key;
+            // With several keys holding the value, the first in enumeration order is returned; null
+            // values compare like ContainsValue does.
+            return dict.ToList().FirstOrDefault(kvp => EqualityComparer<TValue>.Default.Equals(kvp.Value, value)).Key;
         }
 
         /// <summary>

@@ -43,9 +43,11 @@ namespace DRARITEC.Generic.Extensions
             Type t = enumType.GetType();
             if (!t.IsDefined(typeof(FlagsAttribute), false))
                 return 0;
-            // Assumes members are single bits from 1 upward; for example 3 members give (1 << 3) -
-            // 1 = 7.
-            return (1 << Enum.GetValues(t).Length) - 1;
+            // Every bit some member sets; for example None, A, B and C give 7.
+            var flags = 0;
+            foreach (var value in Enum.GetValues(t))
+                flags |= Convert.ToInt32(value);
+            return flags;
         }
     }
 }

@@ -37,8 +37,9 @@ namespace DRARITEC.Generic.Extensions
             // gives 3, 2, 1.
             if (from <= to)
             {
-                // With to equal to int.MaxValue, i <= to is always true and the loop never ends.
-                for (var i = from; i <= to; i++)
+                // With to equal to int.MaxValue, i <= to is always true; i >= from ends the loop
+                // once i wraps.
+                for (var i = from; i <= to && i >= from; i++)
                 {
                     action(i);
                 }
@@ -56,7 +57,7 @@ namespace DRARITEC.Generic.Extensions
         {
             if (from <= to)
             {
-                for (var i = from; i <= to; i++)
+                for (var i = from; i <= to && i >= from; i++)
                 {
                     yield return i; 
                 }

@@ -22,13 +22,13 @@ namespace DRARITEC.Generic.Extensions {
         }
 
         /// <summary>
-        /// Same swap scheme as the array version, with positions drawn from the whole list.
+        /// Same swap scheme as the array version, with positions drawn from the rest of the list.
         /// </summary>
         public static void Shuffle<T>(this List<T> arr) {
             T tmp;
             for (var i = 0; i < arr.Count; i++) {
                 tmp = arr[i];
-                var index = RandomUtils.Next(arr.Count);
+                var index = RandomUtils.Range(i, arr.Count);
                 arr[i] = arr[index];
                 arr[index] = tmp;
             }
@@ -41,7 +41,7 @@ namespace DRARITEC.Generic.Extensions {
             var endIndex1 = endIndex <= arr.Count ? endIndex > startIndex1 ? endIndex : startIndex1 : arr.Count;
             for (var i = startIndex1; i < endIndex1; i++) {
                 tmp = arr[i];
-                var randomIndex = RandomUtils.Range(startIndex1, endIndex1);
+                var randomIndex = RandomUtils.Range(i, endIndex1);
                 arr[i] = arr[randomIndex];
                 arr[randomIndex] = tmp;
             }
