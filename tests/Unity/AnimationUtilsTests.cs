@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using DRARITEC.Unity.AnimationUtils;
 using DRARITEC.Unity.Extensions;
 using UnityEngine;
@@ -35,6 +36,30 @@ namespace Game.Tests.Unity
 
             Assert.Equal(new[] { "enter idle", "begin 0", "idle half", "moving", "enter run", "begin 0", "leave idle" }, log);
             Assert.True(animator.GetBool("Run"));
+        }
+
+        [Fact]
+        public void ATransitionBackToTheSameStateReentersItAndTicksOncePerFrame()
+        {
+            var animator = new GameObject("Hero").AddComponent<Animator>();
+            animator.AddState("Base Layer.Attack");
+            animator.AddTransition("Base Layer.Attack", "Base Layer.Attack", "Again", 0.2f);
+            var handler = new AnimatorStateHandler(animator);
+            var log = new List<string>();
+            var ticks = 0;
+            handler.AddEnterHandler("Base Layer.Attack", () => log.Add("enter"));
+            handler.AddLeaveHandler("Base Layer.Attack", () => log.Add("leave"));
+            handler.AddHandlerEveryTick("Base Layer.Attack", () => ticks++);
+
+            for (var i = 0; i < 30; i++)
+            {
+                if (i == 10)
+                    animator.SetTrigger("Again");
+                EngineDriver.Step();
+                handler.Update();
+            }
+
+            Assert.Equal(("enter leave enter", 30), (string.Join(" ", log), ticks));
         }
 
         [Fact]
@@ -83,6 +108,11 @@ namespace Game.Tests.Unity
             Assert.Equal(2, times.Count);
             Assert.Equal(0.567f, times[0], 2);
             Assert.Equal(1.433f, times[1], 2);
+
+            var step = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0f), new Keyframe(1.000001f, 1f), new Keyframe(2f, 1f));
+            var solve = Task.Run(() => step.InverseEvaluate(0.3f).ToList());
+            Assert.True(solve.Wait(5000));
+            Assert.Equal(1f, solve.Result.Single(), 4);
         }
     }
 }

@@ -24,6 +24,7 @@ namespace Game.Tests.Unity
 
             Assert.Equal(new[] { "Apple", "Apricot" }, state.Query);
             Assert.False(state.IsSelectedItemChanged);
+            Assert.Null(new PopupSearchState<string>().SelectedItem);
         }
 
         [Fact]
@@ -52,6 +53,9 @@ namespace Game.Tests.Unity
 
             var beam = new LineSegment3(new Vector3(0f, 0f, 1f), new Vector3(0f, 4f, 1f));
             Assert.Equal((new Vector3(0f, 2f, 1f), 0.25f), (beam.Center, beam.Projection(new Vector3(3f, 1f, 0f))));
+            var shaft = new LineSegment3(new Vector3(1f, 0f, 1f), new Vector3(1f, 0f, 3f));
+            Assert.Equal<Vector3>(new Vector3(0f, 0f, 1f), shaft.Direction);
+            Assert.Equal<Vector3>(new Vector3(0f, 0f, 2f), shaft.Vector);
         }
 
         [Fact]

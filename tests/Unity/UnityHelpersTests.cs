@@ -115,6 +115,24 @@ namespace Game.Tests.Unity
         }
 
         [Fact]
+        public void PrefabFXFinishesWhenAChildAnimatorIsDestroyed()
+        {
+            var fx = new GameObject("Spark").AddComponent<PrefabFX>();
+            var flare = new GameObject("Flare");
+            flare.transform.parent = fx.transform;
+            flare.AddComponent<Animator>().AddState("Base Layer.Flare", 2f);
+            var finished = 0;
+            fx.FinishedPlaying += f => finished++;
+
+            fx.Play();
+            EngineDriver.Run(5);
+            UnityEngine.Object.Destroy(flare);
+            EngineDriver.Run(5);
+
+            Assert.Equal((1, false), (finished, fx.IsPlaying));
+        }
+
+        [Fact]
         public void ResourceReaderOpensTextAssets()
         {
             var reader = new ResourceReader();

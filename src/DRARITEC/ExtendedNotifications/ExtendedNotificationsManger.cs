@@ -54,17 +54,15 @@ namespace DRARITEC.ExtendedNotifications
             extendedLocalNotification.Evalute();
 
             // A fire time before TimeA moves to TimeA on the same day. Example: with _startHour 9,
-            // a 06:30 fire date becomes 09:00 that day. Exactly midnight is left alone because the
-            // check is strictly greater than zero.
-            if (extendedLocalNotification.fireDate.TimeOfDay > new TimeSpan(0, 0, 0) && extendedLocalNotification.fireDate.TimeOfDay < TimeA)
+            // a 06:30 fire date, or one at midnight, becomes 09:00 that day.
+            if (extendedLocalNotification.fireDate.TimeOfDay >= new TimeSpan(0, 0, 0) && extendedLocalNotification.fireDate.TimeOfDay < TimeA)
             {
                 extendedLocalNotification.fireDate = (extendedLocalNotification.fireDate - extendedLocalNotification.fireDate.TimeOfDay) + TimeA;
             }
-            else if (extendedLocalNotification.fireDate.TimeOfDay > TimeB && extendedLocalNotification.fireDate.TimeOfDay < new TimeSpan(23, 59, 59))
+            else if (extendedLocalNotification.fireDate.TimeOfDay > TimeB && extendedLocalNotification.fireDate.TimeOfDay < new TimeSpan(1, 0, 0, 0))
             {
                 // A fire time after TimeB moves to TimeA on the following day. Example: with hours
-                // 9 and 21, 22:15 becomes 09:00 the next day. Times from 23:59:59 on are left
-                // alone.
+                // 9 and 21, 22:15, or 23:59:59.5, becomes 09:00 the next day.
                 extendedLocalNotification.fireDate = (extendedLocalNotification.fireDate - extendedLocalNotification.fireDate.TimeOfDay) + TimeA;
                 extendedLocalNotification.fireDate = extendedLocalNotification.fireDate.AddDays(1d);
             }
@@ -140,7 +138,11 @@ namespace DRARITEC.ExtendedNotifications
                         Debug.LogFormat("Action Before ToNative id = {0}", item.id);
 
                         return item.ToNativeAction(ANDROID_NATIVE_ACTION_CLASS);
-                    }).ForEach(item => nativeActionsList.Call<bool>("add", item));
+                    }).ForEach(item =>
+                    {
+                        nativeActionsList.Call<bool>("add", item);
+                        item.Dispose();
+                    });
                 }
 
                 // A repeatMs of 0 means one-shot; any other value selects the repeating call,
@@ -184,6 +186,13 @@ namespace DRARITEC.ExtendedNotifications
                             extendedAndroidNotification.channel,
                             nativeActionsList);
                 }
+
+                // The native list holds its own references, so the local handles are released now.
+                if (nativeActionsList != null)
+                {
+                    nativeActionsList.Dispose();
+                }
+                notificationManager.Dispose();
             }
         }
 

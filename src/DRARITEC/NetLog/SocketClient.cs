@@ -44,6 +44,12 @@ namespace DRARITEC.NetLog
             Debug.Log("Connecting...");
             Debug.LogFormat("Address: {0}:{1}", _host, _port);
 
+            // A client left by an earlier Connect, still pending or failed, is closed first.
+            if (_tcpClient != null)
+            {
+                _tcpClient.Close();
+            }
+
             _tcpClient = new TcpClient();
             IAsyncResult ar = _tcpClient.BeginConnect(_host, _port, null, null);
             bool success = ar.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(1));

@@ -38,18 +38,12 @@ namespace DRARITEC.Unity
             get { return _length; }
         }
 
-        /// <summary>
-        /// Only x and y of the 3D direction are exposed here. Unity's implicit conversion drops z.
-        /// </summary>
-        public Vector2 Direction
+        public Vector3 Direction
         {
             get { return _direction; }
         }
 
-        /// <summary>
-        /// Like Direction, this returns only the x and y of the vector.
-        /// </summary>
-        public Vector2 Vector
+        public Vector3 Vector
         {
             get { return _vector; }
         }

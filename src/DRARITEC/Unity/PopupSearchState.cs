@@ -16,7 +16,7 @@ namespace DRARITEC.Unity
         /// popup.
         /// </summary>
         private string _searchWord;
-        private int _selectedIndex;
+        private int _selectedIndex = -1;
         private IList<T> _displayedOptions;
         
         public IList<T> DisplayedOptions

@@ -185,7 +185,7 @@ namespace DRARITEC.Unity
             if (!_cachedFXs.All(f => f == null || !f.IsPlaying))
                 return;
 
-            if (!_cachedAnimators.All(a => !a.enabled || a.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1))
+            if (!_cachedAnimators.All(a => a == null || !a.enabled || a.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1))
                 return;
 
             // The flag is cleared before the pool push and the event, so the finish runs only once

@@ -15,9 +15,10 @@ namespace DRARITEC.Unity
             if (renderer == null)
                 return;
 
-            // Reading renderer.material already gives this renderer its own instance. A further
-            // copy is then assigned and kept, so that OnDestroy can free it.
-            _materialCopy = new Material(renderer.material);
+            // The copy is made from the shared material, since reading renderer.material would
+            // make an instance of its own. The copy is assigned and kept, so that OnDestroy can
+            // free it.
+            _materialCopy = new Material(renderer.sharedMaterial);
             renderer.material = _materialCopy;
         }
 

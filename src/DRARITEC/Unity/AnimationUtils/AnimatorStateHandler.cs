@@ -156,11 +156,15 @@ namespace DRARITEC.Unity.AnimationUtils {
           _lastStates[layer]= new List<AnimatorState>(0);
         }
           
+          // A transition from a state back to itself lists that state twice, once per visit. As
+          // it begins, the state is left and entered again; it is still updated once per frame.
+          var reentered = nextAnimatorState == animatorState && _lastStates[layer].Count(s => s == animatorState) < 2;
+          
           //Если пришло событие на Exit в текущем стейте.
-          foreach (var animatorState2 in _lastStates[layer]) {
+          foreach (var animatorState2 in _lastStates[layer].Distinct()) {
             // Leave handlers run before enter handlers, so a state being left is finished before
             // the next one starts. Tagged handlers run before the state's own handlers.
-            if (!states.Contains(animatorState2)) {
+            if (!states.Contains(animatorState2) || reentered) {
               _taggedLeaveHandlers.Where(h => h.TagHash == animatorState2.TagHash)
                 .ForEach(h => h.Handler());
               animatorState2.Leave();
@@ -169,8 +173,8 @@ namespace DRARITEC.Unity.AnimationUtils {
 
           var anyStateEntered = false;
           //Следующий (переходный) стейт.
-          foreach (var animatorState2 in states) {
-            if (!_lastStates[layer].Contains(animatorState2)) {
+          foreach (var animatorState2 in states.Distinct()) {
+            if (!_lastStates[layer].Contains(animatorState2) || reentered) {
               _taggedEnterHandlers.Where(h => h.TagHash == animatorState2.TagHash)
                 .ForEach(h => h.Handler());
               animatorState2.Enter();
@@ -184,7 +188,7 @@ namespace DRARITEC.Unity.AnimationUtils {
           }
           
           //Обновляем состояния.
-          foreach (var animatorState2 in states) {
+          foreach (var animatorState2 in states.Distinct()) {
             animatorState2.Update();
           }
           

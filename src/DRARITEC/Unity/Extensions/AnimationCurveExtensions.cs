@@ -85,8 +85,9 @@ namespace DRARITEC.Unity.Extensions
 				float yl = curve.Evaluate(xl);
 				float yu = curve.Evaluate(xu);
 
-				// Bisection repeats until the value is within e; a segment that only touches the
-				// value at an end still converges.
+				// Bisection repeats until the value is within e, or until the interval can no longer
+				// be halved, as at a step; a segment that only touches the value at an end still
+				// converges.
 				float y;
 				float x0;
 				do
@@ -106,7 +107,7 @@ namespace DRARITEC.Unity.Extensions
 						xu = x0;
 						yu = y;
 					}
-				} while (Mathf.Abs(y - value) > e);
+				} while (Mathf.Abs(y - value) > e && (xl + xu) * 0.5f != x0);
 				yield return x0;
 			}
 		}

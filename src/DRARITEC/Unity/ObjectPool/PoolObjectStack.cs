@@ -24,6 +24,7 @@ namespace DRARITEC.Unity.ObjectPool
 		public PoolObjectStack(GameObject original, int capacity, int size)
 		{
 			Original = original;
+			StackCapacity = capacity;
 			// Abs keeps the initial size from being negative; for example, capacity 100 and size 0
 			// reserve 100 slots.
 			_poolObjectStack = new Stack<PoolObject>(Mathf.Abs(Mathf.Max(capacity, size)));

@@ -26,11 +26,14 @@ namespace DRARITEC.Unity.Platform
 			DeviceSettings settings = Device.Instance.Settings;
 			Debug.Log("Device settings: " + settings);
 			
-			// If the profile name is not among the quality levels, IndexOf gives -1 and that index
-			// is passed on unchanged.
+			// If the profile name is not among the quality levels, IndexOf gives -1 and the current
+			// level is kept.
 			int levelIndex = Array.IndexOf(QualitySettings.names, settings.QualityProfile);
 			Debug.Log("Quality level: " + levelIndex);
-			QualitySettings.SetQualityLevel(levelIndex);
+			if (levelIndex >= 0)
+			{
+				QualitySettings.SetQualityLevel(levelIndex);
+			}
 			// Overrides any frame rate set before this component wakes.
 			Application.targetFrameRate = settings.TargetFPS;
 		}
