@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using DRARITEC.BuildUtils;
 using DRARITEC.BundleSystem;
 using UnityEngine;
@@ -13,17 +12,6 @@ namespace Game.Tests.Generic
         public void BuildInfoReadsTheShippedResource()
         {
             Assert.Matches(@"^1\.0 #1 \d{1,2}-[A-Z][a-z]{2}-20\d\d \d\d:\d\d$", BuildInfo.AsString(true));
-        }
-
-        [Fact]
-        public void NullableMembersFillFromDictionary()
-        {
-            var limits = new DataTests.Limits();
-            ReflectionUtils.InitObjectFromDictionary(limits, new Dictionary<string, string>
-            {
-                { "Count", "3" }, { "Level", "High" }, { "Scale", "0.5" }
-            });
-            Assert.Equal(new object[] { 3, DataTests.Level.High, 0.5f }, new object[] { limits.Count, limits.Level, limits.Scale });
         }
 
         [Fact]

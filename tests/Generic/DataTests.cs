@@ -62,14 +62,14 @@ namespace Game.Tests.Generic
         }
 
         [Fact]
-        public void NullableMembersFillFromDictionary()
+        public void NullableMembersFillFromDictionaryInBothReflectionUtils()
         {
-            var limits = new Limits();
-            ReflectionUtils.InitObjectFromDictionary(limits, new Dictionary<string, string>
+            foreach (var init in new Action<object, Dictionary<string, string>>[] { ReflectionUtils.InitObjectFromDictionary, DRARITEC.BuildUtils.ReflectionUtils.InitObjectFromDictionary })
             {
-                { "Count", "3" }, { "Level", "High" }, { "Scale", "0.5" }
-            });
-            Assert.Equal(new object[] { 3, Level.High, 0.5f }, new object[] { limits.Count, limits.Level, limits.Scale });
+                var limits = new Limits();
+                init(limits, new Dictionary<string, string> { { "Count", "3" }, { "Level", "High" }, { "Scale", "0.5" } });
+                Assert.Equal(new object[] { 3, Level.High, 0.5f }, new object[] { limits.Count, limits.Level, limits.Scale });
+            }
         }
 
         [Fact]

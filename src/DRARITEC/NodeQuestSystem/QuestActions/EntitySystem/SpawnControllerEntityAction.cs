@@ -98,8 +98,7 @@ namespace DRARITEC.NodeQuestSystem.QuestActions.EntitySystem
                     {
                         entity.transform.position = spawnOverPosition + QuestData.PositionOffset;
                     }
-
-                    if (spawnedItem != 1)
+                    else
                     {
                        Debug.LogError($"SpawnEntityAction не заспавнил {QuestData.EntityToSpawn.ToString()}! " +
                                        "Проверьте количество предметов, якорей и спавнеров!");
